@@ -9,7 +9,6 @@ using ADOX;
 using System.Data.OracleClient;
 
 using CyraVan.DBCopy;
-using kma.Service;
 
 namespace CyraVan.DBCopy
 {

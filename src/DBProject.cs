@@ -1093,7 +1093,7 @@ namespace CyraVan.DBCopy
         {
             // If either side is Access, views are rebuilt as plain column selects. Otherwise, the
             // source view definition is copied with its prefix rewritten.
-            if (dbType == DBType.DBType_ACCESS || source.dbType == DBType.DBType_ACCESS)
+            if (dbType == DBType.ACCESS || source.dbType == DBType.ACCESS)
             {
                 return GetTargetViewList(list, source);
             }

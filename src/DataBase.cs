@@ -7,7 +7,6 @@ using System.Collections;
 using System.Text;
 using System.Windows.Forms;
 using ADOX;
-using Utils;
 namespace CyraVan.DBCopy
 {
 	public abstract class DataBase: IAccessOleDB, IMSSqlOleDB, IOracleOleDB, IMSSqlDB, IOracleClientDB
@@ -583,7 +582,7 @@ namespace CyraVan.DBCopy
 						// Convert.ToInt32 throws if the six characters after the "T" are not
 						// digits.
 						int a = System.Convert.ToInt32(t) + 1;
-						tProject.Prepend = "T" + Utils.Utils.GetPrependString(a);
+						tProject.Prepend = "T" + Utils.GetPrependString(a);
 						tProject.Prepend_ = tProject.Prepend + "_";
 					}
 					tProject.ID = System.Convert.ToInt32(dt.Rows[dt.Rows.Count -1]["ID"]) + 1;
@@ -649,7 +648,7 @@ namespace CyraVan.DBCopy
 					{
 						string t = myPrepend.Substring(1,6);
 						int a = System.Convert.ToInt32(t) + 1;
-						tProject.Prepend = "T" + Utils.Utils.GetPrependString(a);
+						tProject.Prepend = "T" + Utils.GetPrependString(a);
 						tProject.Prepend_ = tProject.Prepend + "_";
 					}
 					tProject.ID = System.Convert.ToInt32(dt.Rows[dt.Rows.Count -1]["ID"]) + 1;
@@ -1455,7 +1454,7 @@ namespace CyraVan.DBCopy
 				}
 				//Add the table			
 
-				if(count%Utils.Utils.factor == 0)
+				if(count%Utils.factor == 0)
 				{
 					pArgs.TableName = myTableName;
 					pArgs.Count = count;
@@ -1667,7 +1666,7 @@ namespace CyraVan.DBCopy
 				}
 				//Add the table
 
-				if(count%Utils.Utils.factor == 0)
+				if(count%Utils.factor == 0)
 				{
 					pArgs.TableName = myTableName;
 					pArgs.Count = count;
@@ -1809,7 +1808,7 @@ namespace CyraVan.DBCopy
 				}
 				//Add the table
 
-				if(count%Utils.Utils.factor == 0)
+				if(count%Utils.factor == 0)
 				{
 					pArgs.TableName = myTableName;
 					pArgs.Count = count;
@@ -1986,9 +1985,9 @@ namespace CyraVan.DBCopy
 
 						for(int k = 0; k<dt.Columns.Count; k++)
 						{	
-							// The OracleType comes from Utils.Utils.GetOracleType for the column's
+							// The OracleType comes from Utils.GetOracleType for the column's
 							// CLR type, and the VarChar check below depends on that result.
-							OracleParameter myParameter = new OracleParameter(":" + dt.Columns[k].ToString(), Utils.Utils.GetOracleType(dt.Columns[k].DataType));
+							OracleParameter myParameter = new OracleParameter(":" + dt.Columns[k].ToString(), Utils.GetOracleType(dt.Columns[k].DataType));
 							//An empty VarChar value is sent as DBNull.
                             if(myParameter.OracleType == System.Data.OracleClient.OracleType.VarChar)
 							{
@@ -2186,7 +2185,7 @@ namespace CyraVan.DBCopy
 
 						for(int k = 0; k<dt.Columns.Count; k++)
 						{	
-							OracleParameter myParameter = new OracleParameter(":" + dt.Columns[k].ToString(), Utils.Utils.GetOracleType(dt.Columns[k].DataType));
+							OracleParameter myParameter = new OracleParameter(":" + dt.Columns[k].ToString(), Utils.GetOracleType(dt.Columns[k].DataType));
 							//An empty VarChar value is sent as DBNull.
 							if(myParameter.OracleType == System.Data.OracleClient.OracleType.VarChar)
 							{
@@ -2559,11 +2558,11 @@ namespace CyraVan.DBCopy
 			}
 			else if(To == DBConnectionType.AccessOleDB)
 			{
-				myTargetTableName = Utils.Utils.GetTableNameNoPrepend(TableName, Prepend);
+				myTargetTableName = Utils.GetTableNameNoPrepend(TableName, Prepend);
 			}
 			else
 			{
-				myTargetTableName = Prepend + Utils.Utils.GetTableNameNoPrepend(TableName, Prepend);
+				myTargetTableName = Prepend + Utils.GetTableNameNoPrepend(TableName, Prepend);
 			}
 
 			return myTargetTableName;			
@@ -2581,11 +2580,11 @@ namespace CyraVan.DBCopy
 			}
 			else if(TargetDBType == DBType.ACCESS)
 			{
-				myTargetTableName = Utils.Utils.GetTableNameNoPrepend(TableName, Prepend);
+				myTargetTableName = Utils.GetTableNameNoPrepend(TableName, Prepend);
 			}
 			else
 			{
-				myTargetTableName = Prepend + Utils.Utils.GetTableNameNoPrepend(TableName, Prepend);
+				myTargetTableName = Prepend + Utils.GetTableNameNoPrepend(TableName, Prepend);
 			}
 
 			return myTargetTableName;			

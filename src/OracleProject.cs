@@ -301,7 +301,7 @@ namespace CyraVan.DBCopy
 
         protected override IDbCommand CreateUpdateCommand(DataTable dataTable)
         {
-            string sql = EvtaTecDBHelper.GetUpdateCommandString(dataTable, ":");
+            string sql = TksOkdDBHelper.GetUpdateCommandString(dataTable, ":");
             OracleCommand cmd = new OracleCommand(sql, (OracleConnection)DBConnection);
             cmd.CommandType = CommandType.Text;
             foreach (DataColumn dataColumn in dataTable.Columns)
@@ -602,7 +602,7 @@ namespace CyraVan.DBCopy
 
         protected override IDbCommand CreateUpdateCommand(DataTable dataTable)
         {
-            string sql = EvtaTecDBHelper.GetUpdateCommandString(dataTable, ":");
+            string sql = TksOkdDBHelper.GetUpdateCommandString(dataTable, ":");
             IDbCommand cmd = DynInvoker.safeCastTo<IDbCommand>(invoker.CreateInstance("OracleCommand", sql, DBConnection));
             cmd.CommandType = CommandType.Text;
             object oDbAdapter = invoker.CreateInstance("OracleDataAdapter", cmd);

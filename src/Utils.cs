@@ -21,6 +21,17 @@ namespace CyraVan.DBCopy
 		public static int factor = 10;// multiplication factor for choosing next callemex "prepend" in range T00000 to T999999
 
 		/// <summary>
+		/// OLE DB DBTYPE codes that the Jet schema rowset reports in DATA_TYPE.
+		/// </summary>
+		public class DflOleTypes
+		{
+			public const int DflOleSMALLINT = 2, DflOleINTEGER = 3, DflOleSINGLE = 4, DflOleDOUBLE = 5,
+				DflOleCURRENCY = 6, DflOleDATE = 7, DflOleBOOLEAN = 11, DflOleVARIANT = 12,
+				DflOleTINYINT = 17, DflOleLONG = 20, dfloleLongBinary = 128, dfloleVarChar = 130,
+				dfloleLongVarChar = 201;
+		}
+
+		/// <summary>
 		/// Formats a prepend number as six digits, for example 42 -&gt; "000042" and 999999 -&gt;
 		/// "999999".
 		/// </summary>
