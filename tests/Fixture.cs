@@ -1,0 +1,97 @@
+extern alias lib;
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Data.Common;
+using SqlConnection = lib::System.Data.SqlClient.SqlConnection;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CyraVan.DBCopy.Tests
+{
+	// Databases made through the stand-ins, each test under servers and folders of its own.
+	public static class Fixture
+	{
+		public static readonly string Root = Path.Combine(Path.GetTempPath(), "dbcopy-tests-" + Guid.NewGuid().ToString("N"));
+
+		static Fixture()
+		{
+			Environment.SetEnvironmentVariable("DBCOPY_STANDIN_ROOT", Root);
+		}
+
+		public static string NewName(string prefix)
+		{
+			return prefix + Guid.NewGuid().ToString("N").Substring(0, 8);
+		}
+
+		public static BackgroundWorker Worker()
+		{
+			return new BackgroundWorker { WorkerReportsProgress = true, WorkerSupportsCancellation = true };
+		}
+
+		public static void Run(DbConnection connection, params string[] statements)
+		{
+			connection.Open();
+			try
+			{
+				foreach (string sql in statements)
+				{
+					DbCommand cmd = connection.CreateCommand();
+					cmd.CommandText = sql;
+					cmd.ExecuteNonQuery();
+				}
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		public static object Scalar(DbConnection connection, string sql)
+		{
+			connection.Open();
+			try
+			{
+				DbCommand cmd = connection.CreateCommand();
+				cmd.CommandText = sql;
+				return cmd.ExecuteScalar();
+			}
+			finally
+			{
+				connection.Close();
+			}
+		}
+
+		public static SqlConnection Sql(string server, string db)
+		{
+			return new SqlConnection("data source=" + server + ";initial catalog=" + db + ";user id=sa;password=pw");
+		}
+
+		// The statements that make project T000001 (ID 2) with a table, a view and a T_PROJECT row.
+		public static readonly string[] MsSqlProject =
+		{
+			"CREATE TABLE T_PROJECT (CreatedBy VARCHAR(50), DateCreated DATETIME, DateLastAccessed DATETIME, DateLastModified DATETIME, " +
+				"ID INT, LastOpenedInPath VARCHAR(255), Locked VARCHAR(10), Name VARCHAR(100), Prepend VARCHAR(20), ProjectGUID VARCHAR(50))",
+			"INSERT INTO T_PROJECT VALUES ('ann', '2020-01-02 03:04:05', '2020-01-02 03:04:05', '2020-01-02 03:04:05', 2, 'c:\\p', 'False', 'Alpha', 'T000001', 'guid-alpha')",
+			"CREATE TABLE T000001_T_WELL (ID INT NOT NULL, NAME VARCHAR(40), DEPTH FLOAT, SPUD DATETIME, CONSTRAINT T000001_PK_WELL PRIMARY KEY (ID))",
+			"CREATE INDEX T000001_IX_WELL ON T000001_T_WELL (NAME)",
+			"INSERT INTO T000001_T_WELL VALUES (1, 'North', 1500.5, '2001-05-06 00:00:00')",
+			"INSERT INTO T000001_T_WELL VALUES (2, 'South', 2500.25, '2002-07-08 00:00:00')",
+			"CREATE VIEW T000001_V_DEEP AS SELECT ID, NAME FROM T000001_T_WELL WHERE DEPTH > 2000",
+		};
+
+		public static void CreateSqlDatabase(string server, string db, params string[] statements)
+		{
+			Run(Sql(server, "master"), "CREATE DATABASE [" + db + "]");
+			Run(Sql(server, db), statements);
+		}
+
+		public static Project_Copy SqlProject(string server, string db, string prepend, string guid)
+		{
+			return new Project_Copy { Type = SMTDBType.SQLSERVER, Server = server, DB = db, User = "sa", Password = "pw",
+				Project = "Alpha", Prepend = prepend, ProjectGuid = guid, Path = @"c:\p" };
+		}
+	}
+}
