@@ -7,6 +7,11 @@ namespace CyraVan.DBCopy.Tests
 {
 	public class MsSqlTests
 	{
+		static long Count(string server, string db, string sql)
+		{
+			return Convert.ToInt64(Fixture.Scalar(Fixture.Sql(server, db), sql));
+		}
+
 		[Fact]
 		public void CopyDBIntoTheSameDatabaseTakesTheNextPrepend()
 		{
@@ -16,15 +21,83 @@ namespace CyraVan.DBCopy.Tests
 			Project_Copy target = Fixture.SqlProject(server, db, "", "guid-copy");
 			CopyDB copy = new CopyDB(Fixture.SqlProject(server, db, "T000001", "guid-alpha"), target);
 
-			string result = copy.Copy(Fixture.Worker(), new DoWorkEventArgs(null));
+			Assert.Equal("T000002,Copy Finished", copy.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 
-			Assert.Equal("T000002,Copy Finished", result);
 			Assert.Equal("T000002", target.Prepend);
-			var conn = Fixture.Sql(server, db);
-			Assert.Equal(2L, Convert.ToInt64(Fixture.Scalar(conn, "SELECT COUNT(*) FROM T000002_T_WELL")));
-			Assert.Equal("South", Fixture.Scalar(conn, "SELECT NAME FROM T000002_V_DEEP"));
-			Assert.Equal("T000002", Fixture.Scalar(conn, "SELECT Prepend FROM T_PROJECT WHERE ProjectGUID = 'guid-copy'"));
-			Assert.Equal(2L, Convert.ToInt64(Fixture.Scalar(conn, "SELECT COUNT(*) FROM T000001_T_WELL")));
+			Assert.Equal(2L, Count(server, db, "SELECT COUNT(*) FROM T000002_T_WELL"));
+			Assert.Equal(2500.25, Fixture.Scalar(Fixture.Sql(server, db), "SELECT DEPTH FROM T000002_T_WELL WHERE ID = 2"));
+			Assert.Equal("South", Fixture.Scalar(Fixture.Sql(server, db), "SELECT NAME FROM T000002_V_DEEP"));
+			Assert.Equal(3L, Count(server, db, "SELECT ID FROM T_PROJECT WHERE ProjectGUID = 'guid-copy' AND Prepend = 'T000002'"));
+			Assert.Equal(2L, Count(server, db, "SELECT COUNT(*) FROM T000001_T_WELL"));
+		}
+
+		[Fact]
+		public void CopyDBToAnExpressServerMakesADatabasePerProject()
+		{
+			string source = Fixture.NewName("srv"), express = Fixture.NewName("sse");
+			Fixture.CreateSqlDatabase(source, "Projects", Fixture.MsSqlProject);
+			Environment.SetEnvironmentVariable("DBCOPY_MSSQL_EDITION", "Express Edition (64-bit)");
+			Project_Copy target = Fixture.SqlProject(express, "master", "", "guid-copy");
+
+			string result = new CopyDB(Fixture.SqlProject(source, "Projects", "T000001", "guid-alpha"), target)
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null));
+
+			Assert.Equal("T000000,Copy Finished", result);
+			Assert.Equal("Alpha_1", target.DB);
+			Assert.False(target.UseDefaultDb);
+			Assert.Equal(2L, Count(express, "Alpha_1", "SELECT COUNT(*) FROM T000000_T_WELL"));
+			Assert.Equal("South", Fixture.Scalar(Fixture.Sql(express, "Alpha_1"), "SELECT NAME FROM T000000_V_DEEP"));
+			Assert.Equal("T000000", Fixture.Scalar(Fixture.Sql(express, "Alpha_1"), "SELECT Prepend FROM T_PROJECT"));
+		}
+
+		[Fact]
+		public void DeleteRemovesTheProjectAndAnEmptyTProject()
+		{
+			string server = Fixture.NewName("srv");
+			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+			Environment.SetEnvironmentVariable("DBCOPY_MSSQL_EDITION", "Enterprise Edition");
+
+			string result = new CopyDB(Fixture.SqlProject(server, "Projects", "T000001", "guid-alpha"))
+				.Delete(Fixture.Worker(), new DoWorkEventArgs(null));
+
+			Assert.Equal("T000001,Delete Finished", result);
+			Assert.Equal(0L, Count(server, "Projects", "SELECT COUNT(*) FROM sqlite_master WHERE name LIKE 'T%'"));
+		}
+
+		[Fact]
+		public void TargetExistsFindsTheProjectGuid()
+		{
+			string server = Fixture.NewName("srv");
+			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+
+			Assert.True(CopyDB.TargetExists(Fixture.SqlProject(server, "Projects", "", "guid-alpha")));
+			Assert.False(CopyDB.TargetExists(Fixture.SqlProject(server, "Projects", "", "guid-other")));
+			Assert.False(CopyDB.TargetExists(Fixture.SqlProject(server, "Missing", "", "guid-alpha")));
+		}
+
+		[Fact]
+		public void EditDBReadsUpdatesAndInsertsRows()
+		{
+			string server = Fixture.NewName("srv");
+			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+			Project_Copy project = Fixture.SqlProject(server, "Projects", "T000001", "guid-alpha");
+			DataTable wells = new EditDB(project).GetDataTable("SELECT * FROM T000001_T_WELL ORDER BY ID");
+			Assert.Equal(2, wells.Rows.Count);
+			wells.TableName = "T000001_T_WELL";
+			wells.PrimaryKey = new[] { wells.Columns["ID"] };
+			wells.Rows[0]["NAME"] = "East";
+			new EditDB(project).UpdateDataTable(wells);
+			wells.Rows[1]["DEPTH"] = 99.5;
+			new EditDB(project).UpdateDataSet(wells.DataSet);
+			DataTable added = wells.Clone();
+			added.Rows.Add(3, "West", 10.0, new DateTime(2003, 1, 2));
+			Assert.Equal(1, new EditDB(project).InsertIntoDataTable(added));
+
+			DataTable after = new EditDB(project).GetDataTable("SELECT * FROM T000001_T_WELL ORDER BY ID");
+			Assert.Equal("East", after.Rows[0]["NAME"]);
+			Assert.Equal(99.5, after.Rows[1]["DEPTH"]);
+			Assert.Equal(new DateTime(2003, 1, 2), after.Rows[2]["SPUD"]);
+			Assert.True(EditDB.CreateDBProject(Fixture.SqlProject(server, "Projects", "", "")).GetDatabaseSize() > 0);
 		}
 	}
 }
