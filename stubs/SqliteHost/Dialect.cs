@@ -37,6 +37,7 @@ namespace SqliteHost
 		internal virtual string ColumnName(string name) { return name; }
 		internal virtual string ObjectName(string name) { return name; }
 		internal virtual string Owner(HostConnection c) { return null; }
+		internal virtual bool CaseSensitiveNames { get { return false; } }
 		internal virtual string PrimaryKeyName(string table) { return "PK_" + table; }
 		// Fills DATA_TYPE, COLUMN_FLAGS, CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION and
 		// DATETIME_PRECISION of a Columns schema row.

@@ -270,7 +270,8 @@ namespace SqliteHost
 			foreach (string statement in Statements())
 			{
 				using (SqliteCommand cmd = Bind(statement))
-					count = cmd.ExecuteNonQuery();
+				{ if (Environment.GetEnvironmentVariable("DBG") != null) Console.Error.WriteLine("SQL: " + cmd.CommandText);
+					count = cmd.ExecuteNonQuery(); }
 			}
 			return count;
 		}

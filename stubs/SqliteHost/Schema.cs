@@ -15,13 +15,19 @@ namespace SqliteHost
 			return i < restrictions.Length && restrictions[i] != null ? restrictions[i] : null;
 		}
 
+		private static HostConnection current;
+
+		// A restriction compares as the vendor compares names: Oracle exactly, SQL Server and
+		// Access without regard to case.
 		private static bool Fits(object restriction, string value)
 		{
-			return restriction == null || restriction.ToString() == value;
+			return restriction == null || string.Equals(restriction.ToString(), value,
+				current.Dialect.CaseSensitiveNames ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
 		}
 
 		public static DataTable Rowset(HostConnection c, Guid schema, object[] r)
 		{
+			current = c;
 			if (schema == OleDbSchemaGuid.Tables)
 				return Tables(c, r);
 			if (schema == OleDbSchemaGuid.Columns)

@@ -1,0 +1,41 @@
+using System;
+using System.ComponentModel;
+using Xunit;
+
+namespace CyraVan.DBCopy.Tests
+{
+	public class SmtdbTests
+	{
+		[Fact]
+		public void CopySqlServerToSqlServer()
+		{
+			string source = Fixture.NewName("srv"), target = Fixture.NewName("srv");
+			Fixture.CreateSqlDatabase(source, "Projects", Fixture.MsSqlProject);
+			Fixture.Run(Fixture.Sql(target, "master"), "CREATE DATABASE [Projects]");
+
+			string result = new SMTDB(Fixture.SqlProject(source, "Projects", "T000001", "guid-alpha"), Fixture.SqlProject(target, "Projects", "", "guid-alpha"))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null));
+
+			Assert.Equal("T000000,Copy MS SQL to MS SQL Finished", result);
+			Assert.Equal(2L, Convert.ToInt64(Fixture.Scalar(Fixture.Sql(target, "Projects"), "SELECT COUNT(*) FROM T000000_T_WELL")));
+		}
+	
+		[Fact]
+		public void SilentCopyNotifiesAndCleanUpRemovesTheProject()
+		{
+			string source = Fixture.NewName("srv"), target = Fixture.NewName("srv");
+			Fixture.CreateSqlDatabase(source, "Projects", Fixture.MsSqlProject);
+			Fixture.Run(Fixture.Sql(target, "master"), "CREATE DATABASE [Projects]");
+			SMTDB smtdb = new SMTDB(Fixture.SqlProject(source, "Projects", "T000001", "guid-alpha"), Fixture.SqlProject(target, "Projects", "", "guid-alpha"));
+			string finished = null;
+			smtdb.FinishNotify += (sender, s) => finished = s;
+
+			smtdb.Copy();
+
+			Assert.Equal("T000000,Copy SQL to SQL Finished", finished);
+			Assert.Equal(2L, Convert.ToInt64(Fixture.Scalar(Fixture.Sql(target, "Projects"), "SELECT COUNT(*) FROM T000000_T_WELL")));
+			Assert.Equal("Alpha was deleted.", SMTDB.CleanUpTKSProject(Fixture.SqlProject(target, "Projects", "T000000", "guid-alpha")));
+			Assert.Equal(0L, Convert.ToInt64(Fixture.Scalar(Fixture.Sql(target, "Projects"), "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table'")));
+		}
+	}
+}
