@@ -270,8 +270,7 @@ namespace SqliteHost
 			foreach (string statement in Statements())
 			{
 				using (SqliteCommand cmd = Bind(statement))
-				{ if (Environment.GetEnvironmentVariable("DBG") != null) Console.Error.WriteLine("SQL: " + cmd.CommandText);
-					count = cmd.ExecuteNonQuery(); }
+					count = cmd.ExecuteNonQuery();
 			}
 			return count;
 		}
