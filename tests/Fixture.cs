@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Data.Common;
 using SqlConnection = lib::System.Data.SqlClient.SqlConnection;
+using OleDbConnection = lib::System.Data.OleDb.OleDbConnection;
 using System.IO;
 using Xunit;
 
@@ -80,7 +81,45 @@ namespace CyraVan.DBCopy.Tests
 			"INSERT INTO T000001_T_WELL VALUES (1, 'North', 1500.5, '2001-05-06 00:00:00')",
 			"INSERT INTO T000001_T_WELL VALUES (2, 'South', 2500.25, '2002-07-08 00:00:00')",
 			"CREATE VIEW T000001_V_DEEP AS SELECT ID, NAME FROM T000001_T_WELL WHERE DEPTH > 2000",
+			"CREATE VIEW T000001_V_T_OBJECTID AS SELECT ID, NAME FROM T000001_T_WELL",
+			"CREATE TABLE T000001_T_SessionFile (ID INT, SessionPath VARCHAR(255))",
+			"INSERT INTO T000001_T_SessionFile VALUES (1, 'c:\\old\\Alpha.ses')",
 		};
+
+		// The same project in an Access file of its own, without a prepend.
+		public static readonly string[] AccessProject =
+		{
+			"CREATE TABLE T_PROJECT (CreatedBy TEXT(50), DateCreated DATETIME, DateLastAccessed DATETIME, DateLastModified DATETIME, " +
+				"ID INTEGER, LastOpenedInPath TEXT(255), Locked TEXT(10), Name TEXT(100), Prepend TEXT(20), ProjectGUID TEXT(50))",
+			"INSERT INTO T_PROJECT VALUES ('ann', '2020-01-02 03:04:05', '2020-01-02 03:04:05', '2020-01-02 03:04:05', 2, 'c:\\p', 'False', 'Alpha', '', 'guid-alpha')",
+			"CREATE TABLE T_WELL (ID INTEGER NOT NULL, NAME TEXT(40), CODE CHAR(4), DEPTH DOUBLE, SPUD DATETIME, ACTIVE YESNO, COST CURRENCY, CONSTRAINT PK_WELL PRIMARY KEY (ID))",
+			"INSERT INTO T_WELL VALUES (1, 'North', 'N1', 1500.5, '2001-05-06 00:00:00', 1, 12.5)",
+			"INSERT INTO T_WELL VALUES (2, 'South', 'S1', 2500.25, '2002-07-08 00:00:00', 0, 20)",
+			"CREATE TABLE T_EntityTable (ID INTEGER, LABEL TEXT(20))",
+			"INSERT INTO T_EntityTable VALUES (7, 'seven')",
+			"CREATE VIEW V_T_OBJECTID AS SELECT ID, LABEL FROM T_EntityTable",
+		};
+
+		public static OleDbConnection Jet(string file)
+		{
+			return new OleDbConnection("Provider=Microsoft.Jet.OLEDB.4.0;data source=" + file + ";Jet OLEDB:Engine Type=5");
+		}
+
+		// A folder with the project's file, <folder>\<project>70.mdb, as the library names it.
+		public static string CreateAccessProject(string project, params string[] statements)
+		{
+			string folder = Path.Combine(Root, NewName("mdb"));
+			Directory.CreateDirectory(folder);
+			string file = folder + "\\" + project + "70.mdb";
+			new ADOX.Catalog().Create("Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + file);
+			Run(Jet(file), statements);
+			return folder;
+		}
+
+		public static Project_Copy AccessProjectCopy(string folder, string project)
+		{
+			return new Project_Copy { Type = SMTDBType.ACCESS, Path = folder, Project = project, Prepend = "", ProjectGuid = "guid-alpha", AccessType = 5 };
+		}
 
 		public static void CreateSqlDatabase(string server, string db, params string[] statements)
 		{

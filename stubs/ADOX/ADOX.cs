@@ -29,11 +29,11 @@ namespace ADOX
 		/// </summary>
 		public object Create(string connectionString)
 		{
-			string file = (string)new System.Data.Common.DbConnectionStringBuilder { ConnectionString = connectionString }["Data Source"];
+			activeConnection = new OleDbConnection(connectionString);
+			string file = SqliteHost.Dialect.LocalPath(((OleDbConnection)activeConnection).DataSource ?? "");
 			if (File.Exists(file))
 				throw new IOException("Database already exists: " + file);
 			Mono.Data.Sqlite.SqliteConnection.CreateFile(file);
-			activeConnection = new OleDbConnection(connectionString);
 			return activeConnection;
 		}
 	}

@@ -37,6 +37,8 @@ namespace System.Data.OleDb
 				string provider = (Setting("Provider") ?? "").ToUpperInvariant();
 				if (provider.StartsWith("SQLOLEDB"))
 					return MsSqlDialect.Instance;
+				if (provider.StartsWith("MICROSOFT.JET.OLEDB"))
+					return JetDialect.Instance;
 				throw new OleDbException("The '" + Setting("Provider") + "' provider is not registered on the local machine.", null);
 			}
 		}

@@ -270,7 +270,16 @@ namespace SqliteHost
 			foreach (string statement in Statements())
 			{
 				using (SqliteCommand cmd = Bind(statement))
-					count = cmd.ExecuteNonQuery();
+				{
+					try
+					{
+						count = cmd.ExecuteNonQuery();
+					}
+					catch (SqliteException ex)
+					{
+						throw connection.Fail(ex);
+					}
+				}
 			}
 			return count;
 		}
@@ -284,18 +293,18 @@ namespace SqliteHost
 		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
 		{
 			List<string> statements = Statements();
-			for (int i = 0; i < statements.Count - 1; i++)
-			{
-				using (SqliteCommand cmd = Bind(statements[i]))
-					cmd.ExecuteNonQuery();
-			}
-			SqliteCommand last = Bind(statements.Count > 0 ? statements[statements.Count - 1] : "SELECT NULL WHERE 0");
 			try
 			{
+				for (int i = 0; i < statements.Count - 1; i++)
+				{
+					using (SqliteCommand cmd = Bind(statements[i]))
+						cmd.ExecuteNonQuery();
+				}
+				SqliteCommand last = Bind(statements.Count > 0 ? statements[statements.Count - 1] : "SELECT NULL WHERE 0");
 				return new HostDataReader(last.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), connection,
 					(behavior & CommandBehavior.CloseConnection) != 0);
 			}
-			catch (Exception ex)
+			catch (SqliteException ex)
 			{
 				throw connection.Fail(ex);
 			}
@@ -405,7 +414,17 @@ namespace SqliteHost
 			return schema;
 		}
 
-		public override bool Read() { return inner.Read(); }
+		public override bool Read()
+		{
+			try
+			{
+				return inner.Read();
+			}
+			catch (SqliteException ex)
+			{
+				throw connection.Fail(ex);
+			}
+		}
 		public override bool NextResult() { return inner.NextResult(); }
 		public override string GetName(int ordinal) { return connection.Dialect.ColumnName(inner.GetName(ordinal)); }
 		public override int GetOrdinal(string name)
