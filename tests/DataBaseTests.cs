@@ -23,5 +23,25 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal(2L, Convert.ToInt64(Fixture.Scalar(conn, "SELECT COUNT(*) FROM T000000_T_WELL")));
 			Assert.Equal("Alpha", Fixture.Scalar(conn, "SELECT Name FROM T_PROJECT WHERE Prepend = 'T000000'"));
 		}
+	
+		[Fact]
+		public void MSSqlDBCopiesAccessAndAccessDBCopiesSqlServer()
+		{
+			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
+			string server = Fixture.NewName("srv");
+			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
+			MSSqlDB toSql = new MSSqlDB(folder + "\\Alpha70.mdb", server, "Projects", "sa", "pw", @"c:\p\Alpha");
+			string finished = null;
+			toSql.FinishNotify += (sender, s) => finished = s;
+			toSql.CopyAccessDB2SqlDB();
+			Assert.Equal("Copy Access 2 SQL Finised", finished);
+			Assert.Equal("North", Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT NAME FROM T000000_T_WELL WHERE ID = 1"));
+
+			AccessDB toAccess = new AccessDB(Fixture.SqlProject(server, "Projects", "T000000", "guid-alpha"), Fixture.AccessProjectCopy(folder, "Beta"));
+			toAccess.FinishNotify += (sender, s) => finished = s;
+			toAccess.CopyMSSqlDB2AccessDB();
+			Assert.Equal("Copy SQL 2 access Finished", finished);
+			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT DEPTH FROM T_WELL WHERE ID = 1"));
+		}
 	}
 }

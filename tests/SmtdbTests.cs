@@ -37,5 +37,21 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("Alpha was deleted.", SMTDB.CleanUpTKSProject(Fixture.SqlProject(target, "Projects", "T000000", "guid-alpha")));
 			Assert.Equal(0L, Convert.ToInt64(Fixture.Scalar(Fixture.Sql(target, "Projects"), "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table'")));
 		}
+	
+		[Fact]
+		public void CopyAccessToSqlServerAndBack()
+		{
+			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
+			string server = Fixture.NewName("srv");
+			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
+
+			Assert.Equal("T000000,Copy Access to MS SQL Finished", new SMTDB(Fixture.AccessProjectCopy(folder, "Alpha"), Fixture.SqlProject(server, "Projects", "", "guid-alpha"))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
+			Assert.Equal(20m, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT COST FROM T000000_T_WELL WHERE ID = 2"));
+
+			Assert.Equal("T000000,Copy MS SQL to Access Finished", new SMTDB(Fixture.SqlProject(server, "Projects", "T000000", "guid-alpha"), Fixture.AccessProjectCopy(folder, "Beta"))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
+			Assert.Equal("South", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT NAME FROM T_WELL WHERE ID = 2"));
+		}
 	}
 }
