@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.Common;
 using SqlConnection = lib::System.Data.SqlClient.SqlConnection;
 using OleDbConnection = lib::System.Data.OleDb.OleDbConnection;
+using OracleConnection = lib::System.Data.OracleClient.OracleConnection;
 using System.IO;
 using Xunit;
 
@@ -99,6 +100,30 @@ namespace CyraVan.DBCopy.Tests
 			"INSERT INTO T_EntityTable VALUES (7, 'seven')",
 			"CREATE VIEW V_T_OBJECTID AS SELECT ID, LABEL FROM T_EntityTable",
 		};
+
+		// The project in an Oracle schema.
+		public static readonly string[] OracleProject =
+		{
+			"CREATE TABLE T_PROJECT (CreatedBy VARCHAR2(50), DateCreated DATE, DateLastAccessed DATE, DateLastModified DATE, " +
+				"ID NUMBER(10), LastOpenedInPath VARCHAR2(255), Locked VARCHAR2(10), Name VARCHAR2(100), Prepend VARCHAR2(20), ProjectGUID VARCHAR2(50))",
+			"INSERT INTO T_PROJECT VALUES ('ann', TO_DATE('01/02/2020 03:04:05 PM', 'MM/DD/YYYY HH:MI:SS PM'), TO_DATE('01/02/2020 03:04:05 PM', 'MM/DD/YYYY HH:MI:SS PM'), " +
+				"TO_DATE('01/02/2020 03:04:05 PM', 'MM/DD/YYYY HH:MI:SS PM'), 2, 'c:\\p', 'False', 'Alpha', 'T000001', 'guid-alpha')",
+			"CREATE TABLE T000001_T_WELL (ID NUMBER(10) NOT NULL, NAME VARCHAR2(40), CODE CHAR(4), DEPTH NUMBER, SPUD DATE, CONSTRAINT T000001_PK_WELL PRIMARY KEY (ID))",
+			"INSERT INTO T000001_T_WELL VALUES (1, 'North', 'N1', 1500.5, TO_DATE('05/06/2001 00:00:00', 'MM/DD/YYYY HH24:MI:SS'))",
+			"INSERT INTO T000001_T_WELL VALUES (2, 'South', 'S1', 2500.25, TO_DATE('07/08/2002 00:00:00', 'MM/DD/YYYY HH24:MI:SS'))",
+			"CREATE VIEW T000001_V_DEEP AS SELECT ID, NAME FROM T000001_T_WELL WHERE DEPTH > 2000",
+		};
+
+		public static OracleConnection Oracle(string tns, string user)
+		{
+			return new OracleConnection("Data Source=" + tns + ";User ID=" + user + ";Password=pw");
+		}
+
+		public static Project_Copy OracleProjectCopy(string tns, string prepend, string guid = "guid-alpha")
+		{
+			return new Project_Copy { Type = SMTDBType.LOCALORA, Server = tns, DB = tns, User = "SCOTT", Password = "pw",
+				Project = "Alpha", Prepend = prepend, ProjectGuid = guid, Path = @"c:\p" };
+		}
 
 		public static OleDbConnection Jet(string file)
 		{

@@ -39,6 +39,8 @@ namespace System.Data.OleDb
 					return MsSqlDialect.Instance;
 				if (provider.StartsWith("MICROSOFT.JET.OLEDB"))
 					return JetDialect.Instance;
+				if (provider.StartsWith("MSDAORA"))
+					return OracleDialect.Instance;
 				throw new OleDbException("The '" + Setting("Provider") + "' provider is not registered on the local machine.", null);
 			}
 		}

@@ -49,7 +49,7 @@ namespace SqliteHost
 		// first size argument, or -1.
 		internal static string BaseType(string declaredType, out int size)
 		{
-			Match m = Regex.Match(declaredType ?? "", @"^\s*([A-Za-z_ ]*?)\s*(?:\(\s*(\d+)[^)]*\))?\s*$");
+			Match m = Regex.Match(declaredType ?? "", @"^\s*([A-Za-z_][A-Za-z0-9_ ]*?)\s*(?:\(\s*(\d+)[^)]*\))?\s*$");
 			size = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : -1;
 			return m.Success ? m.Groups[1].Value.ToLowerInvariant() : (declaredType ?? "").ToLowerInvariant();
 		}

@@ -301,13 +301,18 @@ namespace SqliteHost
 						cmd.ExecuteNonQuery();
 				}
 				SqliteCommand last = Bind(statements.Count > 0 ? statements[statements.Count - 1] : "SELECT NULL WHERE 0");
-				return new HostDataReader(last.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), connection,
+				return NewReader(last.ExecuteReader(behavior & ~CommandBehavior.CloseConnection), connection,
 					(behavior & CommandBehavior.CloseConnection) != 0);
 			}
 			catch (SqliteException ex)
 			{
 				throw connection.Fail(ex);
 			}
+		}
+
+		protected virtual HostDataReader NewReader(SqliteDataReader inner, HostConnection connection, bool closeConnection)
+		{
+			return new HostDataReader(inner, connection, closeConnection);
 		}
 
 		// The batch split into statements, each in SQLite's words; statements the dialect carries
@@ -380,7 +385,7 @@ namespace SqliteHost
 		private bool closeConnection;
 		private Type[] types;
 
-		internal HostDataReader(SqliteDataReader inner, HostConnection connection, bool closeConnection)
+		protected internal HostDataReader(SqliteDataReader inner, HostConnection connection, bool closeConnection)
 		{
 			this.inner = inner;
 			this.connection = connection;

@@ -1,0 +1,60 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using Xunit;
+
+namespace CyraVan.DBCopy.Tests
+{
+	public class OracleTests
+	{
+		static object OraScalar(string tns, string sql)
+		{
+			return Fixture.Scalar(Fixture.Oracle(tns, "SCOTT"), sql);
+		}
+
+		static string Copy(Project_Copy source, Project_Copy target)
+		{
+			return new CopyDB(source, target).Copy(Fixture.Worker(), new DoWorkEventArgs(null));
+		}
+
+		[Fact]
+		public void CopyDBIntoOracleFromSqlServerAccessAndOracle()
+		{
+			string server = Fixture.NewName("srv"), tns = Fixture.NewName("ora");
+			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
+
+			Assert.Equal("T000000,Copy Finished", Copy(Fixture.SqlProject(server, "Projects", "T000001", "guid-alpha"), Fixture.OracleProjectCopy(tns, "")));
+			Assert.Equal(2500.25m, OraScalar(tns, "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 2"));
+			Assert.Equal("South", OraScalar(tns, "SELECT NAME FROM T000000_V_DEEP"));
+			Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), OraScalar(tns, "SELECT DateCreated FROM T_PROJECT WHERE Prepend = 'T000000'"));
+
+			Assert.Equal("T000002,Copy Finished", Copy(Fixture.AccessProjectCopy(folder, "Alpha"), Fixture.OracleProjectCopy(tns, "", "guid-2")));
+			Assert.Equal("S1", OraScalar(tns, "SELECT CODE FROM T000002_T_WELL WHERE ID = 2"));
+
+			Assert.Equal("T000003,Copy Finished", Copy(Fixture.OracleProjectCopy(tns, "T000000"), Fixture.OracleProjectCopy(tns, "", "guid-3")));
+			Assert.Equal("North", OraScalar(tns, "SELECT NAME FROM T000003_T_WELL WHERE ID = 1"));
+			Assert.Equal("South", OraScalar(tns, "SELECT NAME FROM T000003_V_DEEP"));
+			Assert.Equal(4m, OraScalar(tns, "SELECT ID FROM T_PROJECT WHERE Prepend = 'T000003'"));
+		}
+
+		[Fact]
+		public void CopyDBFromOracleToSqlServerAndAccess()
+		{
+			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv");
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
+			Environment.SetEnvironmentVariable("DBCOPY_MSSQL_EDITION", "Enterprise Edition");
+			string folder = Path.Combine(Fixture.Root, Fixture.NewName("mdb"));
+			Directory.CreateDirectory(folder);
+
+			Assert.Equal("T000000,Copy Finished", Copy(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.SqlProject(server, "Projects", "", "guid-copy")));
+			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
+			Assert.Equal("South", Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT NAME FROM T000000_V_DEEP"));
+
+			Assert.Equal(",Copy Finished", Copy(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.AccessProjectCopy(folder, "Beta")));
+			Assert.Equal("N1", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT CODE FROM T_WELL WHERE ID = 1"));
+		}
+	}
+}
