@@ -235,7 +235,7 @@ namespace CyraVan.DBCopy
 					//We add T_Project Table also
 					DataRow row2;
 					row2 = t.NewRow();
-					row2["TABLE_NAME"] = "T_Project";
+					row2["TABLE_NAME"] = "T_PROJECT";
 					t.Rows.Add(row2);
 
 					this.Table = t;

@@ -426,7 +426,7 @@ namespace CyraVan.DBCopy
 
 						//Add T_Project at the end
 						DataRow dr1 = dtTemp.NewRow();
-						dr1["TABLE_NAME"] = "T_Project";
+						dr1["TABLE_NAME"] = "T_PROJECT";
 
 						dtTemp.Rows.Add(dr1);
 

@@ -1150,9 +1150,9 @@ namespace CyraVan.DBCopy
             int TableCount = TotalTable; 
             int n = mCreateTableList.Count;
             // Integer division: the number of statements per progress step. Each table contributes
-            // one CREATE TABLE statement plus one per index, so n is at least TotalTable whenever
-            // every table is listed.
-            int increment = n / TableCount;
+            // one CREATE TABLE statement plus one per index, but T_PROJECT is left out when the
+            // target already holds projects, so n can be below TotalTable and the step is at least 1.
+            int increment = Math.Max(n / TableCount, 1);
             int percentage = 0;
             int i = 0;
 
@@ -1187,7 +1187,7 @@ namespace CyraVan.DBCopy
             IEnumerator myEnumerator = mCreateTableList.GetEnumerator();
             int TableCount = TotalTable;
             int n = mCreateTableList.Count; //lines of sql executed.
-            int increment = n / TableCount;
+            int increment = Math.Max(n / TableCount, 1);
             int percentage = TableCount;
             int i = 0;
 

@@ -56,5 +56,78 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal(",Copy Finished", Copy(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.AccessProjectCopy(folder, "Beta")));
 			Assert.Equal("N1", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT CODE FROM T_WELL WHERE ID = 1"));
 		}
+	
+		[Fact]
+		public void DeleteAndTargetExistsOnOracle()
+		{
+			string tns = Fixture.NewName("ora");
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Assert.True(CopyDB.TargetExists(Fixture.OracleProjectCopy(tns, "")));
+			Assert.False(CopyDB.TargetExists(Fixture.OracleProjectCopy(tns, "", "guid-other")));
+
+			Assert.Equal("T000001,Delete Finished", new CopyDB(Fixture.OracleProjectCopy(tns, "T000001")).Delete(Fixture.Worker(), new DoWorkEventArgs(null)));
+
+			Assert.Equal(0L, Convert.ToInt64(OraScalar(tns, "SELECT COUNT(*) FROM sqlite_master")));
+		}
+
+		[Fact]
+		public void EditDBAndDatabaseSizeOnOracle()
+		{
+			string tns = Fixture.NewName("ora");
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Project_Copy project = Fixture.OracleProjectCopy(tns, "T000001");
+			project.Type = "ORACLE";
+			DataTable wells = new EditDB(project).GetDataTable("SELECT ID, NAME, DEPTH FROM T000001_T_WELL ORDER BY ID");
+			wells.TableName = "T000001_T_WELL";
+			wells.PrimaryKey = new[] { wells.Columns["ID"] };
+			wells.Rows[0]["DEPTH"] = 12.25m;
+			new EditDB(project).UpdateDataTable(wells);
+			DataTable added = new EditDB(project).GetDataTable("SELECT * FROM T000001_T_WELL WHERE ID = 2");
+			added.TableName = "T000001_T_WELL";
+			added.Rows[0]["ID"] = 3m;
+			added.Rows[0]["NAME"] = "West";
+			added.Rows[0]["DEPTH"] = 7m;
+			Assert.Equal(1, new EditDB(project).InsertIntoDataTable(added));
+
+			DataTable after = new EditDB(project).GetDataTable("SELECT ID, NAME, DEPTH FROM T000001_T_WELL ORDER BY ID");
+			Assert.Equal(new object[] { 1m, "North", 12.25m }, after.Rows[0].ItemArray);
+			Assert.Equal(new object[] { 3m, "West", 7m }, after.Rows[2].ItemArray);
+			Assert.True(EditDB.CreateDBProject(project).GetDatabaseSize() > 0);
+		}
+
+		[Fact]
+		public void SmtdbCopiesIntoOracle()
+		{
+			string server = Fixture.NewName("srv"), tns = Fixture.NewName("ora");
+			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
+
+			Assert.Equal("T000000,Copy MS SQL to Oracle Finished", new SMTDB(Fixture.SqlProject(server, "Projects", "T000001", "guid-alpha"), Fixture.OracleProjectCopy(tns, ""))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
+			Assert.Equal("North", OraScalar(tns, "SELECT NAME FROM T000000_T_WELL WHERE ID = 1"));
+			Assert.Equal("T000001,Copy Access to Oracle Finished", new SMTDB(Fixture.AccessProjectCopy(folder, "Alpha"), Fixture.OracleProjectCopy(tns, ""))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
+			Assert.Equal(20m, OraScalar(tns, "SELECT COST FROM T000001_T_WELL WHERE ID = 2"));
+			Assert.Equal("T000002,Copy Oracle to Oracle Finished", new SMTDB(Fixture.OracleProjectCopy(tns, "T000000"), Fixture.OracleProjectCopy(tns, ""))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
+			Assert.Equal(2500.25m, OraScalar(tns, "SELECT DEPTH FROM T000002_T_WELL WHERE ID = 2"));
+		}
+
+		[Fact]
+		public void SmtdbCopiesOutOfOracle()
+		{
+			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv");
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
+			string folder = Path.Combine(Fixture.Root, Fixture.NewName("mdb"));
+			Directory.CreateDirectory(folder);
+
+			Assert.Equal("T000000,Copy Oracle to MS SQL Finished", new SMTDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.SqlProject(server, "Projects", "", "guid-alpha"))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
+			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
+			Assert.Equal("T000001,Copy Oracle to Access Finished", new SMTDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.AccessProjectCopy(folder, "Beta"))
+				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
+			Assert.Equal("South", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT NAME FROM T_WELL WHERE ID = 2"));
+		}
 	}
 }
