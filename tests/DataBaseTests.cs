@@ -43,5 +43,51 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("Copy SQL 2 access Finished", finished);
 			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT DEPTH FROM T_WELL WHERE ID = 1"));
 		}
+	
+		static string Run(DataBase engine, Action copy)
+		{
+			string finished = null;
+			engine.FinishNotify += (sender, s) => finished = s;
+			copy();
+			return finished;
+		}
+
+		[Fact]
+		public void OracleDBCopiesAccessSqlServerAndOracle()
+		{
+			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
+			string server = Fixture.NewName("srv"), tns = Fixture.NewName("ora"), tns2 = Fixture.NewName("ora");
+			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+
+			OracleDB fromAccess = new OracleDB(folder + "\\Alpha70.mdb", tns, "SCOTT", "pw", @"c:\p\Alpha");
+			Assert.Equal("Copy Access 2 Oracle Finished", Run(fromAccess, fromAccess.CopyAccessDB2OracleDB));
+			Assert.Equal(12.5m, Fixture.Scalar(Fixture.Oracle(tns, "SCOTT"), "SELECT COST FROM T000000_T_WELL WHERE ID = 1"));
+
+			OracleDB fromSql = new OracleDB(server, "Projects", "sa", "pw", "T000001", tns2, "SCOTT", "pw", @"c:\p\Alpha");
+			Assert.Equal("Copy MS SQL 2 Oracle Finished", Run(fromSql, fromSql.CopyMSSqlDB2OracleDB));
+			Assert.Equal("South", Fixture.Scalar(Fixture.Oracle(tns2, "SCOTT"), "SELECT NAME FROM T000000_T_WELL WHERE ID = 2"));
+
+			OracleDB fromOracle = new OracleDB(tns2, "SCOTT", "pw", "T000000", tns, "SCOTT", "pw", @"c:\p\Alpha");
+			Assert.Equal("Copy Oracle 2 Oracle Finished", Run(fromOracle, fromOracle.CopyOracleDB2OracleDB));
+			Assert.Equal(2500.25m, Fixture.Scalar(Fixture.Oracle(tns, "SCOTT"), "SELECT DEPTH FROM T000001_T_WELL WHERE ID = 2"));
+		}
+
+		[Fact]
+		public void AccessDBAndMSSqlDBCopyOracle()
+		{
+			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv");
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
+			string folder = System.IO.Path.Combine(Fixture.Root, Fixture.NewName("mdb"));
+			System.IO.Directory.CreateDirectory(folder);
+
+			AccessDB toAccess = new AccessDB(tns, "SCOTT", "pw", "T000001", folder, "Beta70.mdb", AccessDBType.MSAccess2000);
+			Assert.Equal("Copy Oracle to Access Finished", Run(toAccess, toAccess.CopyOracleDB2AccessDB));
+			Assert.Equal("North", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT NAME FROM T_WELL WHERE ID = 1"));
+
+			MSSqlDB toSql = new MSSqlDB(tns, "SCOTT", "pw", "T000001", server, "Projects", "sa", "pw", @"c:\p\Alpha");
+			Assert.Equal("Copy Access 2 SQL Finised", Run(toSql, toSql.CopyOracleDB2SqlDB));
+			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
+		}
 	}
 }
