@@ -568,6 +568,7 @@ namespace CyraVan.DBCopy
                 conn.ConnectionString = connStr;
                 DBConnection_ = conn;
             }
+            dbType = DBType.ORACLE;
 
             OpenDBConnection();
         }

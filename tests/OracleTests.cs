@@ -129,5 +129,23 @@ namespace CyraVan.DBCopy.Tests
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal("South", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT NAME FROM T_WELL WHERE ID = 2"));
 		}
+	
+		[Fact]
+		public void CopyDBWritesOracleInArrayBoundBatchesThroughOdp()
+		{
+			string server = Fixture.NewName("srv"), tns = Fixture.NewName("ora");
+			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+			var conn = Fixture.Sql(server, "Projects");
+			string[] rows = new string[600];
+			for (int i = 0; i < rows.Length; i++)
+				rows[i] = "INSERT INTO T000001_T_WELL (ID, NAME, DEPTH) VALUES (" + (i + 10) + ", 'W" + i + "', " + i + ".5)";
+			Fixture.Run(conn, rows);
+
+			Assert.Equal("T000000,Copy Finished", Copy(Fixture.SqlProject(server, "Projects", "T000001", "guid-alpha"), Fixture.OracleProjectCopy(tns, "")));
+
+			Assert.Contains(AppDomain.CurrentDomain.GetAssemblies(), a => a.GetName().Name == "Oracle.DataAccess");
+			Assert.Equal(602L, Convert.ToInt64(OraScalar(tns, "SELECT COUNT(*) FROM T000000_T_WELL")));
+			Assert.Equal(599.5m, OraScalar(tns, "SELECT DEPTH FROM T000000_T_WELL WHERE NAME = 'W599'"));
+		}
 	}
 }

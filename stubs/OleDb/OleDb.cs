@@ -47,7 +47,7 @@ namespace System.Data.OleDb
 		internal override bool BindsByPosition { get { return true; } }
 		internal override Exception Fail(Exception inner)
 		{
-			return inner is DbException ? inner : new OleDbException(inner.Message, inner);
+			return inner is OleDbException ? inner : new OleDbException(inner.Message, inner);
 		}
 
 		public new OleDbCommand CreateCommand() { return new OleDbCommand("", this); }

@@ -28,7 +28,7 @@ namespace System.Data.OracleClient
 		internal override Dialect Dialect { get { return OracleDialect.Instance; } }
 		internal override Exception Fail(Exception inner)
 		{
-			return inner is DbException ? inner : new OracleException(inner.Message, inner);
+			return inner is OracleException ? inner : new OracleException(inner.Message, inner);
 		}
 
 		public new OracleCommand CreateCommand() { return new OracleCommand("", this); }

@@ -22,7 +22,7 @@ namespace System.Data.SqlClient
 		internal override Dialect Dialect { get { return MsSqlDialect.Instance; } }
 		internal override Exception Fail(Exception inner)
 		{
-			return inner is DbException ? inner : new SqlException(inner.Message, inner);
+			return inner is SqlException ? inner : new SqlException(inner.Message, inner);
 		}
 
 		// Nothing is pooled, so there is nothing to clear.
