@@ -18,6 +18,16 @@ namespace CyraVan.DBCopy
         }
 
         /// <summary>
+        /// Constructor used between 2 projects, for CopyAccess2Sql, CopyOracle2Sql and CopySql2Sql.
+        /// </summary>
+        public MSSqlDB(Project_Copy SourceProjectCopy, Project_Copy TargetProjectCopy)
+        {
+            mSourceProjectCopy = SourceProjectCopy;
+            mTargetProjectCopy = TargetProjectCopy;
+            Init();
+        }
+
+        /// <summary>
         /// Sets up connections only when the target type is SQLSERVER; any other target, or a
         /// source type other than ACCESS, SQLSERVER or LOCALORA, leaves every connection unset.
         /// </summary>
@@ -37,6 +47,8 @@ namespace CyraVan.DBCopy
                         InitCopyOracle2Sql();
                         break;
                 }
+                // The table creation and T_PROJECT writers use the target through this property.
+                SqlMSSqlConnection = mTargetDBConnectionObj.SqlMSSqlConnection;
             }
             
 

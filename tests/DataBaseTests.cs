@@ -89,5 +89,23 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("Copy Access 2 SQL Finised", Run(toSql, toSql.CopyOracleDB2SqlDB));
 			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
 		}
+	
+		[Fact]
+		public void MSSqlDBFromTwoProjectsCopiesAccessAndOracle()
+		{
+			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
+			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv"), server2 = Fixture.NewName("srv");
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
+			Fixture.Run(Fixture.Sql(server2, "master"), "CREATE DATABASE [Projects]");
+
+			MSSqlDB fromAccess = new MSSqlDB(Fixture.AccessProjectCopy(folder, "Alpha"), Fixture.SqlProject(server, "Projects", "", "guid-alpha"));
+			Assert.Equal("Copy Access 2 SQL Finised", Run(fromAccess, fromAccess.CopyAccess2Sql));
+			Assert.Equal("S1", Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT CODE FROM T000000_T_WELL WHERE ID = 2"));
+
+			MSSqlDB fromOracle = new MSSqlDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.SqlProject(server2, "Projects", "", "guid-alpha"));
+			Assert.Equal("Copy Access 2 SQL Finised", Run(fromOracle, fromOracle.CopyOracle2Sql));
+			Assert.Equal(2500.25, Fixture.Scalar(Fixture.Sql(server2, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 2"));
+		}
 	}
 }
