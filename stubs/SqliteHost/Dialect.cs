@@ -2,6 +2,7 @@
 // vendor from another: where its databases live under the stand-ins' root folder, how its SQL
 // reads in SQLite, and which CLR types, DBTYPE codes and column flags its providers report.
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using System.IO;
@@ -33,7 +34,11 @@ namespace SqliteHost
 		internal virtual string Translate(HostConnection c, string statement) { return statement; }
 		// The CLR type the vendor's provider gives a column of that declared type; null leaves the
 		// value as SQLite stores it.
-		internal abstract Type ClrType(string declaredType);
+		internal virtual Type ClrType(string declaredType)
+		{
+			int size;
+			return CommonClrType(BaseType(declaredType, out size));
+		}
 		internal virtual string ColumnName(string name) { return name; }
 		internal virtual string ObjectName(string name) { return name; }
 		internal virtual string Owner(HostConnection c) { return null; }
@@ -44,6 +49,26 @@ namespace SqliteHost
 		internal abstract void Describe(string declaredType, bool nullable, DataRow row);
 
 		internal virtual object Convert(object raw, Type type) { return ChangeType(raw, type); }
+
+		// Each view with each table whose name stands in the view's query, as rows of sqlite_master
+		// (rowid, name, type, sql): the tables the view reads.
+		internal static List<object[][]> ViewTables(HostConnection c)
+		{
+			List<object[][]> pairs = new List<object[][]>();
+			List<object[]> objects = c.Query("SELECT rowid, name, type, sql FROM sqlite_master WHERE type IN ('table','view')");
+			foreach (object[] view in objects)
+			{
+				if ((string)view[2] != "view")
+					continue;
+				string body = Regex.Replace(view[3].ToString(), @"^.*?\bAS\b", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+				foreach (object[] table in objects)
+				{
+					if ((string)table[2] == "table" && Regex.IsMatch(body, @"(?<![\w])[\[""]?" + Regex.Escape((string)table[1]) + @"[\]""]?(?![\w])", RegexOptions.IgnoreCase))
+						pairs.Add(new object[][] { view, table });
+				}
+			}
+			return pairs;
+		}
 
 		// The base name of a declared type in lower case ("varchar(20)" gives "varchar"), and its
 		// first size argument, or -1.

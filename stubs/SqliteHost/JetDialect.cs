@@ -23,12 +23,6 @@ namespace SqliteHost
 
 		internal override string PrimaryKeyName(string table) { return "PrimaryKey"; }
 
-		internal override Type ClrType(string declaredType)
-		{
-			int size;
-			return CommonClrType(BaseType(declaredType, out size));
-		}
-
 		// DATA_TYPE and COLUMN_FLAGS as Jet reports them: text is 130 (fixed-length CHAR with
 		// flags 122 when nullable), memo 130 with the long flag, OLE objects 128, Yes/No 11,
 		// currency 6, dates 7.

@@ -121,29 +121,13 @@ namespace SqliteHost
 			return sql;
 		}
 
-		// Each view and each table whose name stands in the view's text: the tables it reads.
+		// object_id of each view and of each table it reads.
 		private static string Dependencies(HostConnection c)
 		{
 			StringBuilder rows = new StringBuilder("(SELECT 0 AS object_id, 0 AS referenced_major_id WHERE 0");
-			List<object[]> objects = c.Query("SELECT rowid, name, type, sql FROM sqlite_master WHERE type IN ('table','view')");
-			foreach (object[] view in objects)
-			{
-				if ((string)view[2] != "view")
-					continue;
-				string body = Regex.Replace(view[3].ToString(), @"^.*?\bAS\b", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-				foreach (object[] table in objects)
-				{
-					if ((string)table[2] == "table" && Regex.IsMatch(body, @"(?<![\w])\[?" + Regex.Escape((string)table[1]) + @"\]?(?![\w])", RegexOptions.IgnoreCase))
-						rows.Append(" UNION ALL SELECT " + view[0] + ", " + table[0]);
-				}
-			}
+			foreach (object[][] pair in ViewTables(c))
+				rows.Append(" UNION ALL SELECT " + pair[0][0] + ", " + pair[1][0]);
 			return rows + ")";
-		}
-
-		internal override Type ClrType(string declaredType)
-		{
-			int size;
-			return CommonClrType(BaseType(declaredType, out size));
 		}
 
 		internal override void Describe(string declaredType, bool nullable, DataRow row)

@@ -90,23 +90,13 @@ namespace SqliteHost
 			throw new InvalidOperationException("ORA-31603: object \"" + view + "\" of type VIEW not found in schema \"" + c.Dialect.Owner(c) + "\"");
 		}
 
-		// NAME, TYPE, REFERENCED_NAME: each view and each table whose name stands in its query.
+		// NAME, TYPE, REFERENCED_NAME, REFERENCED_TYPE of each view and each table it reads.
 		private static string Dependencies(HostConnection c)
 		{
 			StringBuilder rows = new StringBuilder("(SELECT '' AS NAME, '' AS TYPE, '' AS REFERENCED_NAME, '' AS REFERENCED_TYPE WHERE 0");
-			List<object[]> objects = c.Query("SELECT name, type, sql FROM sqlite_master WHERE type IN ('table','view')");
-			foreach (object[] view in objects)
-			{
-				if ((string)view[1] != "view")
-					continue;
-				string body = Regex.Replace(view[2].ToString(), @"^.*?\bAS\b", "", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-				foreach (object[] table in objects)
-				{
-					if ((string)table[1] == "table" && Regex.IsMatch(body, @"(?<![\w])""?" + Regex.Escape((string)table[0]) + @"""?(?![\w])", RegexOptions.IgnoreCase))
-						rows.Append(" UNION ALL SELECT " + SqlText.Literal(((string)view[0]).ToUpperInvariant()) + ", 'VIEW', "
-							+ SqlText.Literal(((string)table[0]).ToUpperInvariant()) + ", 'TABLE'");
-				}
-			}
+			foreach (object[][] pair in ViewTables(c))
+				rows.Append(" UNION ALL SELECT " + SqlText.Literal(((string)pair[0][1]).ToUpperInvariant()) + ", 'VIEW', "
+					+ SqlText.Literal(((string)pair[1][1]).ToUpperInvariant()) + ", 'TABLE'");
 			return rows + ")";
 		}
 
