@@ -48,6 +48,10 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal(2L, Count(express, "Alpha_1", "SELECT COUNT(*) FROM T000000_T_WELL"));
 			Assert.Equal("South", Fixture.Scalar(Fixture.Sql(express, "Alpha_1"), "SELECT NAME FROM T000000_V_DEEP"));
 			Assert.Equal("T000000", Fixture.Scalar(Fixture.Sql(express, "Alpha_1"), "SELECT Prepend FROM T_PROJECT"));
+
+			// Deleting the only project drops its Express database.
+			new CopyDB(Fixture.SqlProject(express, "Alpha_1", "T000000", "guid-copy")).Delete(Fixture.Worker(), new DoWorkEventArgs(null));
+			Assert.Null(Fixture.Scalar(Fixture.Sql(express, "master"), "SELECT name FROM sys.databases WHERE name = 'Alpha_1'"));
 		}
 
 		[Fact]
