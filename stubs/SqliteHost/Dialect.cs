@@ -22,6 +22,12 @@ namespace SqliteHost
 			}
 		}
 
+		// The size of a database file with its write-ahead log.
+		internal static long FileBytes(string file)
+		{
+			return new FileInfo(file).Length + (File.Exists(file + "-wal") ? new FileInfo(file + "-wal").Length : 0);
+		}
+
 		// A Windows path as System.IO resolves it here (MONO_IOMAP=all).
 		public static string LocalPath(string path)
 		{

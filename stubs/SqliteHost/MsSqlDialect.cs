@@ -5,7 +5,6 @@
 // sp_helpdb, master.sys.master_files) is answered from SQLite's catalog and the server folder.
 // The edition comes from the DBCOPY_MSSQL_EDITION setting.
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Text;
@@ -80,11 +79,9 @@ namespace SqliteHost
 			if ((m = Regex.Match(sql, @"^EXEC(?:UTE)?\s+(?:sys\.)?sp_helpdb\s+'((?:[^']|'')*)'", RegexOptions.IgnoreCase)).Success)
 			{
 				string name = m.Groups[1].Value.Replace("''", "'");
-				FileInfo file = new FileInfo(FileOf(c, name));
-				if (!file.Exists)
+				if (!File.Exists(FileOf(c, name)))
 					throw new InvalidOperationException("The database '" + name + "' does not exist.");
-				long bytes = file.Length + (File.Exists(file.FullName + "-wal") ? new FileInfo(file.FullName + "-wal").Length : 0);
-				return "SELECT " + SqlText.Literal(name) + " AS name, " + SqlText.Literal(" " + (bytes / 1024) + " KB") + " AS db_size";
+				return "SELECT " + SqlText.Literal(name) + " AS name, " + SqlText.Literal(" " + (FileBytes(FileOf(c, name)) / 1024) + " KB") + " AS db_size";
 			}
 			// T-SQL's DELETE needs no FROM.
 			sql = Regex.Replace(sql, @"^DELETE\s+(?!FROM\b)", "DELETE FROM ", RegexOptions.IgnoreCase);
@@ -95,7 +92,6 @@ namespace SqliteHost
 			sql = Regex.Replace(sql, @"\bSERVERPROPERTY\s*\(\s*N?'edition'\s*\)", SqlText.Literal(Edition), RegexOptions.IgnoreCase);
 			sql = Regex.Replace(sql, @"\bCHARINDEX\s*\(\s*N?('[^']*')\s*,\s*([^,()]*(?:\([^()]*\))?)\s*\)", "instr($2, $1)", RegexOptions.IgnoreCase);
 			sql = SqlText.Replace(sql, @"\bSUBSTRING\s*\(", "substr(");
-			sql = SqlText.Replace(sql, @"(?<![\w])N$", "");
 			sql = SqlText.Replace(sql, @"\bmaster\.sys\.master_files\b", delegate (Match x)
 			{
 				string dir = ServerFolder(c).Replace('/', '\\') + "\\";

@@ -55,10 +55,7 @@ namespace SqliteHost
 			sql = SqlText.Replace(sql, @"\bSYS\.USER_DEPENDENCIES\b", delegate (Match x) { return Dependencies(c); });
 			sql = SqlText.Replace(sql, @"\buser_segments\b", delegate (Match x)
 			{
-				long bytes = new FileInfo(DatabaseFile(c)).Length;
-				if (File.Exists(DatabaseFile(c) + "-wal"))
-					bytes += new FileInfo(DatabaseFile(c) + "-wal").Length;
-				return "(SELECT CAST(" + bytes + " AS REAL) AS bytes)";
+				return "(SELECT CAST(" + FileBytes(DatabaseFile(c)) + " AS REAL) AS bytes)";
 			});
 			return sql;
 		}
@@ -67,8 +64,8 @@ namespace SqliteHost
 		// as a date in the invariant culture.
 		private static DateTime ToDate(string text, string mask)
 		{
-			string format = mask.ToUpperInvariant().Replace("YYYY", "yyyy").Replace("DD", "dd").Replace("HH24", "HH")
-				.Replace("HH", "hh").Replace("MI", "mm").Replace("SS", "ss").Replace("PM", "tt").Replace("AM", "tt");
+			string format = Regex.Replace(mask.ToUpperInvariant(), "HH(?!24)", "hh").Replace("HH24", "HH").Replace("YYYY", "yyyy")
+				.Replace("DD", "dd").Replace("MI", "mm").Replace("SS", "ss").Replace("PM", "tt").Replace("AM", "tt");
 			DateTime value;
 			if (DateTime.TryParseExact(text, format, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces, out value))
 				return value;
