@@ -130,7 +130,7 @@ namespace CyraVan.DBCopy
 			}
 			catch(DbException ex)
 			{
-				eArgs.MethodName = "GetOleDbMSSqlConnection";
+				eArgs.MethodName = errMsg;
 				eArgs.Msg = ex.Message;
 				OnErrorMsgNotify(this,eArgs);
 				conn = null;
@@ -1302,9 +1302,9 @@ namespace CyraVan.DBCopy
 							break;
 						case 129:
 							//CHAR
-							if(int.Parse(r["COLUMN_FLAGS"].ToString())==120)
+							if(int.Parse(r["COLUMN_FLAGS"].ToString())==120 || int.Parse(r["COLUMN_FLAGS"].ToString())==24)
 								c.ColumnType = 3;
-							else if(int.Parse(r["COLUMN_FLAGS"].ToString())==104)
+							else if(int.Parse(r["COLUMN_FLAGS"].ToString())==104 || int.Parse(r["COLUMN_FLAGS"].ToString())==8)
 								c.ColumnType = 5;
 							else
 								c.ColumnType = 4;
@@ -1394,9 +1394,9 @@ namespace CyraVan.DBCopy
 							break;
 						case 129:
 							//CHAR
-							if(int.Parse(r["COLUMN_FLAGS"].ToString())==120)
+							if(int.Parse(r["COLUMN_FLAGS"].ToString())==120 || int.Parse(r["COLUMN_FLAGS"].ToString())==24)
 								c.ColumnType = 3;
-							else if(int.Parse(r["COLUMN_FLAGS"].ToString())==104)
+							else if(int.Parse(r["COLUMN_FLAGS"].ToString())==104 || int.Parse(r["COLUMN_FLAGS"].ToString())==8)
 								c.ColumnType = 5;
 							else
 								c.ColumnType = 4;

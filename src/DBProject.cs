@@ -524,7 +524,7 @@ namespace CyraVan.DBCopy
                     // Views are dropped before tables because a view created here selects from a
                     // prefixed target table. T_PROJECT is shared by all projects and is never
                     // dropped here.
-                    if ((view != null) && (view.ToUpper() != "T_PROJECT") && IsTableExisted(view))
+                    if ((view != null) && (view.ToUpper() != "T_PROJECT") && IsViewExisted(view))
                     {
                         ExecuteNonQuerySQL("DROP VIEW " + view.ToUpper());
                     }

@@ -1720,11 +1720,11 @@ namespace CyraVan.DBCopy
 							break;
 
 						case 129:	//varchar2, clob, char																
-							if(Int32.Parse(d["COLUMN_FLAGS"].ToString()) == 120)
+							if(Int32.Parse(d["COLUMN_FLAGS"].ToString()) == 120 || Int32.Parse(d["COLUMN_FLAGS"].ToString()) == 24)
 							{
 								c.ColumnType = Column.ColumnTypesEnum.CLOB;								
 							}
-							else if(Int32.Parse(d["COLUMN_FLAGS"].ToString()) == 104)
+							else if(Int32.Parse(d["COLUMN_FLAGS"].ToString()) == 104 || Int32.Parse(d["COLUMN_FLAGS"].ToString()) == 8)
 							{
 								c.ColumnType = Column.ColumnTypesEnum.CHAR;
 							}

@@ -104,7 +104,7 @@ namespace CyraVan.DBCopy
             DoCreateTables4SQL(DBType.ORACLE);
             DoInsertDataIntoTablesSQL(DBType.ORACLE);
             CloseAll();
-            OnFinisheNotify(this, "Copy Access 2 SQL Finised");
+            OnFinisheNotify(this, "Copy Oracle 2 SQL Finised");
         }
 
         public void CopySql2Sql()
@@ -184,7 +184,7 @@ namespace CyraVan.DBCopy
             // client connection.
             DoInsertDataIntoTablesSQL(DBConnectionType.OracleClient);
             CloseAll();
-            OnFinisheNotify(this, "Copy Access 2 SQL Finised");
+            OnFinisheNotify(this, "Copy Oracle 2 SQL Finised");
 
         }
 

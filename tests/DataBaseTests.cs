@@ -77,6 +77,7 @@ namespace CyraVan.DBCopy.Tests
 		{
 			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv");
 			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), "CREATE TABLE T000001_T_ZONE (ID NUMBER(10), ZNAME VARCHAR2(20) NOT NULL)");
 			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
 			string folder = System.IO.Path.Combine(Fixture.Root, Fixture.NewName("mdb"));
 			System.IO.Directory.CreateDirectory(folder);
@@ -86,8 +87,9 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("North", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT NAME FROM T_WELL WHERE ID = 1"));
 
 			MSSqlDB toSql = new MSSqlDB(tns, "SCOTT", "pw", "T000001", server, "Projects", "sa", "pw", @"c:\p\Alpha");
-			Assert.Equal("Copy Access 2 SQL Finised", Run(toSql, toSql.CopyOracleDB2SqlDB));
+			Assert.Equal("Copy Oracle 2 SQL Finised", Run(toSql, toSql.CopyOracleDB2SqlDB));
 			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
+			Assert.Contains("ZNAME VARCHAR(20) NOT NULL", (string)Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT sql FROM sqlite_master WHERE name = 'T000000_T_ZONE'"));
 		}
 	
 		[Fact]
@@ -104,7 +106,7 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("S1", Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT CODE FROM T000000_T_WELL WHERE ID = 2"));
 
 			MSSqlDB fromOracle = new MSSqlDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.SqlProject(server2, "Projects", "", "guid-alpha"));
-			Assert.Equal("Copy Access 2 SQL Finised", Run(fromOracle, fromOracle.CopyOracle2Sql));
+			Assert.Equal("Copy Oracle 2 SQL Finised", Run(fromOracle, fromOracle.CopyOracle2Sql));
 			Assert.Equal(2500.25, Fixture.Scalar(Fixture.Sql(server2, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 2"));
 		}
 	}

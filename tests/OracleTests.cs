@@ -58,6 +58,19 @@ namespace CyraVan.DBCopy.Tests
 		}
 	
 		[Fact]
+		public void FailedCopyDBIntoOracleLeavesNoViewsOrTables()
+		{
+			string tns = Fixture.NewName("ora");
+			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
+			Fixture.Run(Fixture.Jet(folder + "\\Alpha70.mdb"), "CREATE TABLE T_SessionFile (ID TEXT(10), SessionPath TEXT(255))",
+				"INSERT INTO T_SessionFile VALUES ('one', 'c:\\old\\Alpha.ses')");
+
+			Assert.Throws<Exception>(() => Copy(Fixture.AccessProjectCopy(folder, "Alpha"), Fixture.OracleProjectCopy(tns, "")));
+
+			Assert.Equal(0L, Convert.ToInt64(OraScalar(tns, "SELECT COUNT(*) FROM sqlite_master")));
+		}
+
+		[Fact]
 		public void DeleteAndTargetExistsOnOracle()
 		{
 			string tns = Fixture.NewName("ora");
@@ -118,6 +131,7 @@ namespace CyraVan.DBCopy.Tests
 		{
 			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv");
 			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), "CREATE TABLE T000001_T_ZONE (ID NUMBER(10), ZNAME VARCHAR2(20) NOT NULL)");
 			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
 			string folder = Path.Combine(Fixture.Root, Fixture.NewName("mdb"));
 			Directory.CreateDirectory(folder);
@@ -125,6 +139,7 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("T000000,Copy Oracle to MS SQL Finished", new SMTDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.SqlProject(server, "Projects", "", "guid-alpha"))
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
+			Assert.Contains("[ZNAME] VARCHAR(20) NOT NULL", (string)Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT sql FROM sqlite_master WHERE name = 'T000000_T_ZONE'"));
 			Assert.Equal("T000001,Copy Oracle to Access Finished", new SMTDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.AccessProjectCopy(folder, "Beta"))
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal("South", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT NAME FROM T_WELL WHERE ID = 2"));

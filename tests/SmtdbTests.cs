@@ -39,6 +39,18 @@ namespace CyraVan.DBCopy.Tests
 		}
 	
 		[Fact]
+		public void MissingAccessFileIsReportedByItsConnectionMethod()
+		{
+			string server = Fixture.NewName("srv");
+			SMTDB smtdb = new SMTDB(Fixture.AccessProjectCopy(System.IO.Path.Combine(Fixture.Root, Fixture.NewName("none")), "Alpha"), Fixture.SqlProject(server, "master", "", "guid-alpha"));
+			ErrorMsgArgs error = null;
+			smtdb.ErrorMsgNotify += (sender, e) => error = error ?? e;
+
+			Assert.Equal("Init Copy Access to Sql failed", Assert.Throws<Exception>(() => smtdb.Copy(Fixture.Worker(), new DoWorkEventArgs(null))).Message);
+			Assert.Equal("GetOleDbAccessConnection", error.MethodName);
+		}
+
+		[Fact]
 		public void CopyAccessToSqlServerAndBack()
 		{
 			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
