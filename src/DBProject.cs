@@ -811,11 +811,11 @@ namespace CyraVan.DBCopy
         protected string GetModifiedSessionPath(string sessionPath, DBProject source)
         {
             string sesionPathToUse = string.Empty;
-            // Only the file name after the last backslash is kept and placed under this target's
-            // Path. A path with no backslash, or with one only at index 0, returns an empty
+            // Only the file name after the last backslash or slash is kept and placed under this
+            // target's Path. A bare file name is kept whole; only an empty path returns an empty
             // string.
-            int indexOfBackSlash=sessionPath.LastIndexOf("\\");
-            if (indexOfBackSlash > 0)
+            int indexOfBackSlash=sessionPath.LastIndexOfAny(new char[] { '\\', '/' });
+            if (sessionPath.Length > 0)
             {
                 string lastPartOfPath = sessionPath.Substring(indexOfBackSlash + 1,
                     sessionPath.Length - indexOfBackSlash - 1);
@@ -1340,11 +1340,9 @@ namespace CyraVan.DBCopy
 
         protected virtual string ComposeTProjValues(TProjectObj TProject)
         {
-            // Path and Project have their quotes doubled, but the other text fields are inserted
-            // as they are.
-            string s = "'" + TProject.CreatedBy + "','" + TProject.DateCreated + "','" + TProject.DateLastAccessed +
-                "','" + TProject.DateLastModified + "'," + ProjectID + ",'" + Path.Replace("'", "''") + "','" + TProject.Locked + "'," +
-                "'" + Project.Replace("'", "''") + "','" + Prepend + "','" + ProjectGuid + "')";
+            // Every text field is a parameter that UpdateTProject binds, in this order.
+            string s = "@CreatedBy,@DateCreated,@DateLastAccessed,@DateLastModified," + ProjectID +
+                ",@Path,@Locked,@Project,@Prepend,@ProjectGuid)";
             return s;
         }
         public bool UpdateTProject(TProjectObj TProject)
@@ -1357,9 +1355,24 @@ namespace CyraVan.DBCopy
             builder.Append("INSERT INTO T_PROJECT (");
             builder.Append("CreatedBy,DateCreated,DateLastAccessed,DateLastModified,ID,LastOpenedInPath,Locked,Name,Prepend,ProjectGUID) VALUES (");
             builder.Append(ComposeTProjValues(TProject));
+            IDbCommand cmd = DBConnection.CreateCommand();
+            string[] names = { "CreatedBy", "DateCreated", "DateLastAccessed", "DateLastModified", "Path", "Locked", "Project", "Prepend", "ProjectGuid" };
+            string[] values = { TProject.CreatedBy, TProject.DateCreated, TProject.DateLastAccessed, TProject.DateLastModified, Path, TProject.Locked, Project, Prepend, ProjectGuid };
+            for (int i = 0; i < names.Length; i++)
+            {
+                IDbDataParameter parameter = cmd.CreateParameter();
+                parameter.ParameterName = names[i];
+                parameter.Value = values[i] ?? "";
+                cmd.Parameters.Add(parameter);
+            }
             try
             {
-                ExecuteNonQuerySQL(builder.ToString());
+                if (DBConnection.State == ConnectionState.Closed)
+                {
+                    DBConnection.Open();
+                }
+                cmd.CommandText = builder.ToString();
+                cmd.ExecuteNonQuery();
             }
             catch (System.Exception e)
             {
@@ -1402,12 +1415,12 @@ namespace CyraVan.DBCopy
 
         protected virtual string ComposeTableExistsSql(string table)
         {
-            return "SELECT * from " + table;
+            return "SELECT COUNT(*) from " + table;
         }
 
         protected virtual string ComposeViewExistsSql(string view)
         {
-            return "SELECT * from " + view;
+            return "SELECT COUNT(*) from " + view;
         }
 
         protected bool IsTableExisted(string table)
@@ -1427,8 +1440,8 @@ namespace CyraVan.DBCopy
             }
             catch (System.Exception)
             {
-                // Any failure, including a missing table, counts as "does not exist". A table that
-                // exists but has no rows also returns false, because the check relies on Read.
+                // Any failure, including a missing table, counts as "does not exist". The query
+                // returns a row for any table that exists, even one with no rows.
                 return false;
             }
         }

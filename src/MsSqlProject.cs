@@ -201,8 +201,6 @@ namespace CyraVan.DBCopy
         public override double GetDatabaseSize()
         {
             double size = -1.0;
-            // want kb but since the database seems to store kb as 1024kb we will divide 1024kb by
-            // 1024 to get what its actually saying it is.
 
             GetDBConnection();
             string sql = "exec sys.sp_helpdb '" + EscapeLiteral(DB) + "'";
@@ -212,21 +210,20 @@ namespace CyraVan.DBCopy
                 rd = ReadData(sql);
                 if (rd.Read())
                 {
-                    // result looks like 62976 KB, we want tokenize it by space and convert the string into a double in out
-                    // Megabytes.
                     string sizeValue = (string)rd.GetValue(1);
-                    // The second column of sp_helpdb looks like "62976 KB". The number is split
-                    // off and divided by 1024, so 62976 KB gives 61.5 MB. If the format does not
-                    // match, the result stays -1.
+                    // The second column of sp_helpdb looks like "61.50 MB". The number is split
+                    // off and is already in megabytes. If the format does not match, the result
+                    // stays -1.
                     string[] numbers = sizeValue.Trim().Split(' ');
                     if(numbers.Length > 1)
-                        size = Convert.ToDouble(numbers[0])/1024.00;
+                        size = Convert.ToDouble(numbers[0]);
                 }
                 rd.Close();
                 return size;
             }
             catch(Exception ex)
             {
+                if (rd != null) rd.Close();
                 throw ex;
             }
         }
@@ -442,9 +439,9 @@ namespace CyraVan.DBCopy
                                 }
                                 break;
                             case 135: //Data Type: TimeStamp
-                                // A datetime precision of 3 is mapped to smalldatetime, and any
-                                // other precision to datetime.
-                                if(int.Parse(columnRow["DATETIME_PRECISION"].ToString()) == 3)
+                                // A datetime precision of 0 is mapped to smalldatetime, and any
+                                // other precision (3 for datetime) to datetime.
+                                if(int.Parse(columnRow["DATETIME_PRECISION"].ToString()) == 0)
                                 {
                                     column.ColumnType = Column.SmallDateTime;
                                 }
@@ -646,10 +643,10 @@ namespace CyraVan.DBCopy
             {
                 return string.Empty;
             }
-            // The text before the first "SELECT" is kept unchanged as the view header. Only the
+            // The text before the first "SELECT", in any case, is kept unchanged as the view header. Only the
             // select part is rewritten: "AS " outside quotes becomes a space, and square brackets
             // are removed, giving a more generic statement.
-            int selectPosInView = viewSchema.IndexOf("SELECT");
+            int selectPosInView = viewSchema.IndexOf("SELECT", StringComparison.OrdinalIgnoreCase);
             string viewDefinition = viewSchema.Substring(0, selectPosInView - 1);
             string viewSelectStatement = viewSchema.Substring(selectPosInView, viewSchema.Length - selectPosInView);
             viewSelectStatement = OKDCommonFunctions.ReplaceNotInQuote(viewSelectStatement, "AS ", " ");
@@ -745,10 +742,11 @@ namespace CyraVan.DBCopy
                 bulkCopy.BulkCopyTimeout = 0;
 
                 //Clone source table to tableData
-                SqlDataAdapter destAdapter = new SqlDataAdapter("SELECT * from " + table, (SqlConnection)DBConnection);
-                // Filling from the target table gives tableData the target's column layout and CLR
-                // types. The per-column type checks below depend on that layout, and field i of
-                // the reader is written to column i, so source and target column order must match.
+                SqlDataAdapter destAdapter = new SqlDataAdapter("SELECT * from " + table + " WHERE 1 = 0", (SqlConnection)DBConnection);
+                // Filling from the target table, with no rows, gives tableData the target's column
+                // layout and CLR types. The per-column type checks below depend on that layout, and
+                // field i of the reader is written to column i, so source and target column order
+                // must match.
                 destAdapter.Fill(tableData);
 
                 //wait for flush

@@ -74,16 +74,16 @@ namespace CyraVan.DBCopy
         public override ArrayList ParseDB(bool isTable, BackgroundWorker worker, DoWorkEventArgs e)
         {
             OleDbConnection cn = GetOleConnection();
-            DataTable table = null;
-            if (isTable)
-                table = GetSchemaTable(cn);
-            else
-                table = GetSchemaView(cn);
-
-            ArrayList tables = new ArrayList();
-            int i = 0;
             try
             {
+                DataTable table = null;
+                if (isTable)
+                    table = GetSchemaTable(cn);
+                else
+                    table = GetSchemaView(cn);
+
+                ArrayList tables = new ArrayList();
+                int i = 0;
                 foreach (DataRow tableInfo in table.Rows)
                 {
                     string tableName = tableInfo["TABLE_NAME"].ToString();
@@ -317,12 +317,11 @@ namespace CyraVan.DBCopy
         protected override string ComposeTProjValues(TProjectObj TProject)
         {
             // Each date is formatted for TO_DATE with a 12-hour mask and AM/PM, so the date text
-            // has to match that pattern.
-            string TProjectValues = "'" + TProject.CreatedBy + "',TO_DATE('" + TProject.DateCreated + "','MM/DD/YYYY HH:MI:SS PM')" +
-                ",TO_DATE('" + TProject.DateLastAccessed + "','MM/DD/YYYY HH:MI:SS PM')" +
-                ",TO_DATE('" + TProject.DateLastModified + "','MM/DD/YYYY HH:MI:SS PM'),"
-                + ProjectID + ",'" + Path.Replace("'", "''") + "','" + TProject.Locked + "','" + Project.Replace("'", "''") +
-                "','" + Prepend + "','" + ProjectGuid + "')";
+            // has to match that pattern. The text fields are parameters that UpdateTProject binds.
+            string TProjectValues = ":CreatedBy,TO_DATE(:DateCreated,'MM/DD/YYYY HH:MI:SS PM')" +
+                ",TO_DATE(:DateLastAccessed,'MM/DD/YYYY HH:MI:SS PM')" +
+                ",TO_DATE(:DateLastModified,'MM/DD/YYYY HH:MI:SS PM'),"
+                + ProjectID + ",:Path,:Locked,:Project,:Prepend,:ProjectGuid)";
             return TProjectValues;
         }
         protected override string ComposeTableExistsSql(string table)
@@ -515,7 +514,7 @@ namespace CyraVan.DBCopy
             double size = -1;
             GetDBConnection();
             // Bytes are converted to GB; the result is rounded up, so 0.2 GB becomes 1. It stays
-            // -1 if no row comes back.
+            // -1 if no row comes back, or the sum is null because the user owns no segments.
             String sqlcmd = @"SELECT sum(bytes)/1024/1024/1024 DBSize FROM user_segments ";
             IDataReader rd = null;
 
@@ -523,7 +522,7 @@ namespace CyraVan.DBCopy
             {
                 rd = ReadData(sqlcmd);
 
-                if (rd.Read())
+                if (rd.Read() && !rd.IsDBNull(0))
                 {
                     object value = rd.GetValue(0);
 
@@ -536,6 +535,7 @@ namespace CyraVan.DBCopy
             }
             catch (Exception ex)
             {
+                if (rd != null) rd.Close();
                 throw ex;
             }
 
@@ -608,6 +608,15 @@ namespace CyraVan.DBCopy
             cmd.CommandType = CommandType.Text;
             object oDbAdapter = invoker.CreateInstance("OracleDataAdapter", cmd);
             DynInvoker.safeCastTo<IDbDataAdapter>(oDbAdapter);
+            // ODP.NET binds by position unless told otherwise, and the key markers repeat.
+            DynInvoker.SetProperty(cmd, "BindByName", true);
+            foreach (DataColumn dataColumn in dataTable.Columns)
+            {
+                IDbDataParameter parameter = cmd.CreateParameter();
+                parameter.ParameterName = ":" + dataColumn.ColumnName;
+                parameter.DbType = new OracleParameter(parameter.ParameterName, Utils.GetOracleType(dataColumn.DataType)).DbType;
+                cmd.Parameters.Add(parameter);
+            }
             cmd.CommandTimeout = 0;
             return cmd;
         }

@@ -37,7 +37,7 @@ namespace CyraVan.DBCopy
 		public const string DOUBLE				= " DOUBLE";
 		public const string FLOAT				= " FLOAT";
 		public const string FLOAT8 				= " FLOAT8";
-		public const string IEEEDOUBLE			= " ";
+		public const string IEEEDOUBLE			= " IEEEDOUBLE";
 		public const string NUMBER				= " NUMBER";
 		public const string NUMERIC 			= " NUMERIC";
 		public const string TEXT				= " TEXT";

@@ -312,14 +312,14 @@ namespace CyraVan.DBCopy
 				prepend =  prepend + "_";
 			}
 			// if matched, table name without prepend starts from 8th
-			if ( System.Text.RegularExpressions.Regex.IsMatch( tableName, @"^T\d{6}.*" ) )
+			if ( System.Text.RegularExpressions.Regex.IsMatch( tableName, @"^T\d{6}_" ) )
 			{
 				// Eight characters are cut: "T", six digits and the underscore. For example,
 				// "T000123_T_WELL" with prepend "T000456" gives "T000456_T_WELL", and with an
 				// empty prepend it gives "T_WELL".
 				return prepend + tableName.Substring(8);
 			}
-			// Names without a leading "T" plus six digits only gain the prepend, for example
+			// Names without a leading "T", six digits and "_" only gain the prepend, for example
 			// "T_WELL" -> "T000456_T_WELL".
 			return prepend + tableName;
 		}

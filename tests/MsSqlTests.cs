@@ -17,6 +17,8 @@ namespace CyraVan.DBCopy.Tests
 		{
 			string server = Fixture.NewName("srv"), db = "Projects";
 			Fixture.CreateSqlDatabase(server, db, Fixture.MsSqlProject);
+			Fixture.Run(Fixture.Sql(server, db), "UPDATE T_PROJECT SET CreatedBy = 'o''neil'",
+				"create view T000001_V_LOW as select ID, NAME from T000001_T_WELL where ID = 1");
 			Environment.SetEnvironmentVariable("DBCOPY_MSSQL_EDITION", "Enterprise Edition");
 			Project_Copy target = Fixture.SqlProject(server, db, "", "guid-copy");
 			CopyDB copy = new CopyDB(Fixture.SqlProject(server, db, "T000001", "guid-alpha"), target);
@@ -28,6 +30,8 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal(2500.25, Fixture.Scalar(Fixture.Sql(server, db), "SELECT DEPTH FROM T000002_T_WELL WHERE ID = 2"));
 			Assert.Equal("South", Fixture.Scalar(Fixture.Sql(server, db), "SELECT NAME FROM T000002_V_DEEP"));
 			Assert.Equal(3L, Count(server, db, "SELECT ID FROM T_PROJECT WHERE ProjectGUID = 'guid-copy' AND Prepend = 'T000002'"));
+			Assert.Equal("o'neil", Fixture.Scalar(Fixture.Sql(server, db), "SELECT CreatedBy FROM T_PROJECT WHERE Prepend = 'T000002'"));
+			Assert.Equal("North", Fixture.Scalar(Fixture.Sql(server, db), "SELECT NAME FROM T000002_V_LOW"));
 			Assert.Equal(2L, Count(server, db, "SELECT COUNT(*) FROM T000001_T_WELL"));
 		}
 
@@ -101,7 +105,9 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("East", after.Rows[0]["NAME"]);
 			Assert.Equal(99.5, after.Rows[1]["DEPTH"]);
 			Assert.Equal(new DateTime(2003, 1, 2), after.Rows[2]["SPUD"]);
-			Assert.True(EditDB.CreateDBProject(Fixture.SqlProject(server, "Projects", "", "")).GetDatabaseSize() > 0);
+			string file = System.IO.Path.Combine(Fixture.Root, "mssql", server, "Projects.db");
+			double megabytes = (new System.IO.FileInfo(file).Length + (System.IO.File.Exists(file + "-wal") ? new System.IO.FileInfo(file + "-wal").Length : 0)) / 1048576.0;
+			Assert.InRange(EditDB.CreateDBProject(Fixture.SqlProject(server, "Projects", "", "")).GetDatabaseSize(), megabytes - 0.01, megabytes + 0.01);
 		}
 	}
 }

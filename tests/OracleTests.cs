@@ -23,12 +23,14 @@ namespace CyraVan.DBCopy.Tests
 		{
 			string server = Fixture.NewName("srv"), tns = Fixture.NewName("ora");
 			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+			Fixture.Run(Fixture.Sql(server, "Projects"), "UPDATE T_PROJECT SET CreatedBy = 'o''neil'");
 			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
 
 			Assert.Equal("T000000,Copy Finished", Copy(Fixture.SqlProject(server, "Projects", "T000001", "guid-alpha"), Fixture.OracleProjectCopy(tns, "")));
 			Assert.Equal(2500.25m, OraScalar(tns, "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 2"));
 			Assert.Equal("South", OraScalar(tns, "SELECT NAME FROM T000000_V_DEEP"));
 			Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), OraScalar(tns, "SELECT DateCreated FROM T_PROJECT WHERE Prepend = 'T000000'"));
+			Assert.Equal("o'neil", OraScalar(tns, "SELECT CreatedBy FROM T_PROJECT WHERE Prepend = 'T000000'"));
 
 			Assert.Equal("T000002,Copy Finished", Copy(Fixture.AccessProjectCopy(folder, "Alpha"), Fixture.OracleProjectCopy(tns, "", "guid-2")));
 			Assert.Equal("S1", OraScalar(tns, "SELECT CODE FROM T000002_T_WELL WHERE ID = 2"));
@@ -106,6 +108,7 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal(new object[] { 1m, "North", 12.25m }, after.Rows[0].ItemArray);
 			Assert.Equal(new object[] { 3m, "West", 7m }, after.Rows[2].ItemArray);
 			Assert.True(EditDB.CreateDBProject(project).GetDatabaseSize() > 0);
+			Assert.Equal(-1, EditDB.CreateDBProject(Fixture.OracleProjectCopy(Fixture.NewName("ora"), "")).GetDatabaseSize());
 		}
 
 		[Fact]

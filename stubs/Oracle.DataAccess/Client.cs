@@ -101,6 +101,8 @@ namespace Oracle.DataAccess.Client
 		}
 
 		public int ArrayBindCount { get; set; }
+		// Parameters are always bound by name here, as the library's Oracle stand-in binds them.
+		public bool BindByName { get; set; }
 		public override string CommandText { get; set; }
 		public override int CommandTimeout { get; set; }
 		public override CommandType CommandType { get; set; }

@@ -6,6 +6,7 @@
 // The edition comes from the DBCOPY_MSSQL_EDITION setting.
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -81,7 +82,7 @@ namespace SqliteHost
 				string name = m.Groups[1].Value.Replace("''", "'");
 				if (!File.Exists(FileOf(c, name)))
 					throw new InvalidOperationException("The database '" + name + "' does not exist.");
-				return "SELECT " + SqlText.Literal(name) + " AS name, " + SqlText.Literal(" " + (FileBytes(FileOf(c, name)) / 1024) + " KB") + " AS db_size";
+				return "SELECT " + SqlText.Literal(name) + " AS name, " + SqlText.Literal(string.Format(CultureInfo.InvariantCulture, "{0,10:F2} MB", FileBytes(FileOf(c, name)) / 1048576.0)) + " AS db_size";
 			}
 			// T-SQL's DELETE needs no FROM.
 			sql = Regex.Replace(sql, @"^DELETE\s+(?!FROM\b)", "DELETE FROM ", RegexOptions.IgnoreCase);

@@ -19,6 +19,25 @@ namespace SqliteHost
 	{
 		public static readonly OracleDialect Instance = new OracleDialect();
 
+		static OracleDialect()
+		{
+			SqliteFunction.RegisterFunction(typeof(ToDateFunction));
+		}
+
+		// TO_DATE of a bound value reads it by the mask, as the literal form in Translate does;
+		// empty text is NULL, as in Oracle.
+		[SqliteFunction(Name = "TO_DATE", Arguments = 2, FuncType = FunctionType.Scalar)]
+		private class ToDateFunction : SqliteFunction
+		{
+			public override object Invoke(object[] args)
+			{
+				string text = args[0] as string;
+				if (string.IsNullOrEmpty(text))
+					return DBNull.Value;
+				return ToDate(text, (string)args[1]).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			}
+		}
+
 		internal override string DatabaseName(HostConnection c)
 		{
 			return (c.Setting("User ID") ?? "").ToUpperInvariant();
@@ -53,9 +72,10 @@ namespace SqliteHost
 			sql = SqlText.Replace(sql, @"\bUSER_TABLES\b", "(SELECT upper(name) AS TABLE_NAME FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite%')");
 			sql = SqlText.Replace(sql, @"\bUSER_VIEWS\b", "(SELECT upper(name) AS VIEW_NAME, sql AS TEXT FROM sqlite_master WHERE type = 'view')");
 			sql = SqlText.Replace(sql, @"\bSYS\.USER_DEPENDENCIES\b", delegate (Match x) { return Dependencies(c); });
+			// The schema's segments take the file's bytes; a schema with no tables has none.
 			sql = SqlText.Replace(sql, @"\buser_segments\b", delegate (Match x)
 			{
-				return "(SELECT CAST(" + FileBytes(DatabaseFile(c)) + " AS REAL) AS bytes)";
+				return "(SELECT CAST(" + FileBytes(DatabaseFile(c)) + " AS REAL) AS bytes WHERE EXISTS (SELECT 1 FROM sqlite_master WHERE type = 'table'))";
 			});
 			return sql;
 		}
