@@ -150,9 +150,9 @@ namespace CyraVan.DBCopy
                     {
                         Index idx = new Index();
                         PrimaryKey pk = new PrimaryKey();
-                        // Any unique index is stored as a primary key entry; non-unique ones go to
-                        // the index list, so idx.Unique below is always false.
-                        if (d["UNIQUE"].ToString() == "True")
+                        // The primary key's columns are stored as primary key entries; every other
+                        // index, unique or not, goes to the index list.
+                        if (d["PRIMARY_KEY"].ToString() == "True")
                         {
                             pk.Name = d["INDEX_NAME"].ToString();
                             pk.Key = d["COLUMN_NAME"].ToString();

@@ -46,6 +46,7 @@ namespace CyraVan.DBCopy.Tests
 		{
 			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv");
 			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), "CREATE UNIQUE INDEX T000001_UX_WELL ON T000001_T_WELL (CODE)");
 			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
 			Environment.SetEnvironmentVariable("DBCOPY_MSSQL_EDITION", "Enterprise Edition");
 			string folder = Path.Combine(Fixture.Root, Fixture.NewName("mdb"));
@@ -54,6 +55,7 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("T000000,Copy Finished", Copy(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.SqlProject(server, "Projects", "", "guid-copy")));
 			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
 			Assert.Equal("South", Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT NAME FROM T000000_V_DEEP"));
+			Assert.Equal(1L, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT \"unique\" FROM pragma_index_list('T000000_T_WELL') WHERE name = 'T000000_UX_WELL'"));
 
 			Assert.Equal(",Copy Finished", Copy(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.AccessProjectCopy(folder, "Beta")));
 			Assert.Equal("N1", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT CODE FROM T_WELL WHERE ID = 1"));
