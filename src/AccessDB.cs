@@ -94,16 +94,21 @@ namespace CyraVan.DBCopy
 		/// </summary>
 		public void CopyMSSqlDB2AccessDB()
 		{
-			InitSQL2Access();			
-			// mTableList must be filled before tables are created, because both the schema list
-			// and the insert loop walk TableList.
-			mTableList = ParseMSSqlDB(OleDbMSSqlConnection, Table);
-			DoCreateTables4Access  (DBConnectionType.MSSqlDB, DBConnectionType.AccessOleDB); 
-			DoInsertDataIntoTablesAccess(DBConnectionType.MSSqlDB);
-			
-			// Connections are closed before the finish notification, so listeners receive it after
-			// the copy is fully done.
-			CloseAll();
+			try
+			{
+				InitSQL2Access();			
+				// mTableList must be filled before tables are created, because both the schema list
+				// and the insert loop walk TableList.
+				mTableList = ParseMSSqlDB(OleDbMSSqlConnection, Table);
+				DoCreateTables4Access  (DBConnectionType.MSSqlDB, DBConnectionType.AccessOleDB); 
+				DoInsertDataIntoTablesAccess(DBConnectionType.MSSqlDB);
+			}
+			finally
+			{
+				// Connections are closed, also when a step throws, before the finish
+				// notification, so listeners receive it after the copy is fully done.
+				CloseAll();
+			}
 			OnFinisheNotify(this, "Copy SQL 2 access Finished");
 		}
 		#endregion
@@ -145,14 +150,19 @@ namespace CyraVan.DBCopy
 		/// </summary>
 		public void CopyOracleDB2AccessDB()
 		{
-			InitOracle2Access();			
-			mTableList = ParseOracleDB(OleDbOracleConnection, Table);
-			DoCreateTables4Access  (DBConnectionType.OracleOleDB, DBConnectionType.AccessOleDB); 
-            // The schema was read through OleDb, but the rows are read through the OracleClient
-            // connection opened in InitOracle2Access.
-            DoInsertDataIntoTablesAccess(DBConnectionType.OracleClient);
-			
-			CloseAll();
+			try
+			{
+				InitOracle2Access();			
+				mTableList = ParseOracleDB(OleDbOracleConnection, Table);
+				DoCreateTables4Access  (DBConnectionType.OracleOleDB, DBConnectionType.AccessOleDB); 
+				// The schema was read through OleDb, but the rows are read through the OracleClient
+				// connection opened in InitOracle2Access.
+				DoInsertDataIntoTablesAccess(DBConnectionType.OracleClient);
+			}
+			finally
+			{
+				CloseAll();
+			}
 			OnFinisheNotify(this, "Copy Oracle to Access Finished");
 		}
 		#endregion
@@ -231,12 +241,12 @@ namespace CyraVan.DBCopy
 			{
 				// Only every factor-th statement counts as one table step, and no more than
 				// TotalTable steps are counted, so i stays within the table count.
-				if ( (j % factor == 0) && (j/factor <= TotalTable_ ) )
+				if ( (j % factor == 0) && (j/factor < TotalTable_ ) )
 				{
 					if (i % Utils.factor == 0)
 					{
 						this.pArgs.TableName = (string) TableEnum.Current;
-						// The creation phase reports counts from TotalTable up to 2 * TotalTable.
+						// The creation phase reports counts from TotalTable up to 2 * TotalTable - 1.
 						// The insert phase continues from 2 * TotalTable, so the caller sees one
 						// rising count across both phases.
 						this.pArgs.Count     = i + TotalTable_;
@@ -494,9 +504,13 @@ namespace CyraVan.DBCopy
 		{
 			string Unique = (index.Unique) ? "UNIQUE" : "";
 			// The index name and table name both lose the prepend, matching the stripped names
-			// used in CREATE TABLE.
-			string name = index.Name.Substring(prepend.Length, index.Name.Length - prepend.Length);
-			string table = tableName.Substring(prepend.Length, tableName.Length - prepend.Length);
+			// used in CREATE TABLE; T_PROJECT and its indexes keep their names.
+			string name = index.Name, table = tableName;
+			if (tableName.Trim().ToUpper() != "T_PROJECT")
+			{
+				name = index.Name.Substring(prepend.Length, index.Name.Length - prepend.Length);
+				table = tableName.Substring(prepend.Length, tableName.Length - prepend.Length);
+			}
 			return string.Format(" CREATE {0} INDEX {1} ON {2} ({3});",
 				Unique, name, table, index.Key);
 		}

@@ -697,15 +697,16 @@ namespace CyraVan.DBCopy
 		}
 
 		/// <summary>
-		/// Only OracleOleDB queries USER_TABLES. Every other connection type gets the SQL Server
-		/// sysobjects query, whatever the engine behind it.
+		/// The Oracle connection types query USER_TABLES. Every other connection type gets the SQL
+		/// Server sysobjects query, whatever the engine behind it.
 		/// </summary>
 		public bool IsTableExisted(DBConnectionType dbType, string table)
 		{
 			string sqlString="";
 
-			//if the prepend database is OracleOLEDB
-			if(dbType == DBConnectionType.OracleOleDB)
+			//if the prepend database is Oracle
+			if(dbType == DBConnectionType.OracleOleDB || dbType == DBConnectionType.OracleOleDB2 ||
+				dbType == DBConnectionType.OracleClient || dbType == DBConnectionType.OracleClient2)
 				sqlString = "SELECT * from USER_TABLES WHERE TABLE_NAME ='" + EscapeSql(table) + "'";
 			//if the perpend database is MSSqlOLEDB
 			else
@@ -742,6 +743,34 @@ namespace CyraVan.DBCopy
 					{
 						// The connection is closed even if the caller had it open beforehand.
 						myConn.Close();
+					}
+					break;
+
+				case DBConnectionType.OracleClient:
+				case DBConnectionType.OracleClient2:
+
+					OracleConnection myConn2 = (dbType == DBConnectionType.OracleClient) ? OracleClientDBConnection : OracleClientDBConnection2;
+
+					try
+					{
+						if(myConn2.State == ConnectionState.Closed)
+						{
+							myConn2.Open();
+						}
+
+						OracleDataAdapter myAdapter = new OracleDataAdapter(sqlString, myConn2);
+						myAdapter.Fill(dt);
+					}
+					catch(OracleException e2)
+					{
+						eArgs.MethodName = "IsTableExisted";
+						eArgs.Msg = e2.Message;
+						OnErrorMsgNotify(this, eArgs);
+						throw e2;
+					}
+					finally
+					{
+						myConn2.Close();
 					}
 					break;
 
@@ -782,8 +811,8 @@ namespace CyraVan.DBCopy
 		}
 
 		/// <summary>
-		/// MSSQL reads through the SQL client connection and ORACLE through the OLE DB connection
-		/// of the chosen origin. Only these two types are handled.
+		/// MSSQL reads through the SQL client connection, ORACLE through the OLE DB connection of
+		/// the chosen origin, and ACCESS through that connection's table schema.
 		/// </summary>
 		public bool IsTableExisted(DBOrigin myDBOrigin, DBType dbType, string table)
 		{
@@ -849,6 +878,32 @@ namespace CyraVan.DBCopy
 					finally
 					{
 						myConn1.Close();
+					}
+					break;
+
+				case DBType.ACCESS:
+
+					OleDbConnection myConn2 = (myDBOrigin == DBOrigin.Source) ? mSourceDBConnectionObj.OleDbConnection : mTargetDBConnectionObj.OleDbConnection;
+
+					try
+					{
+						if(myConn2.State == ConnectionState.Closed)
+						{
+							myConn2.Open();
+						}
+
+						dt.Tables.Add(myConn2.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] {null, null, table, "TABLE"}));
+					}
+					catch(OleDbException e2)
+					{
+						eArgs.MethodName = "IsTableExisted";
+						eArgs.Msg = e2.Message;
+						OnErrorMsgNotify(this, eArgs);
+						throw e2;
+					}
+					finally
+					{
+						myConn2.Close();
 					}
 					break;
 			}
@@ -1780,9 +1835,9 @@ namespace CyraVan.DBCopy
 					Index myIndex = new Index();
 					PrimaryKey idxKey= new PrimaryKey();
 
-					// Here any unique index is stored as a primary key. So in the else branch
-					// Unique always comes out false.
-					if(d["UNIQUE"].ToString() == "True")
+					// The primary key's columns are stored as the primary key; every other
+					// index, unique or not, goes to the index list.
+					if(d["PRIMARY_KEY"].ToString() == "True")
 					{
 						//Set the name.
 						idxKey.Name = d["INDEX_NAME"].ToString();

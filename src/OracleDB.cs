@@ -97,19 +97,24 @@ namespace CyraVan.DBCopy
 		// do copy
 		public void CopyAccessDB2OracleDB ()
 		{
-			// init
-			InitAccess2oracle ();
+			try
+			{
+				// init
+				InitAccess2oracle ();
 
-			// parse access db and get table list
-			mTableList = ParseAccessDB (OleDbAccessConnection, Table);
+				// parse access db and get table list
+				mTableList = ParseAccessDB (OleDbAccessConnection, Table);
 
-			// create tables in oracle
-			DoCreateTables4Oracle (DBConnectionType.AccessOleDB);
+				// create tables in oracle
+				DoCreateTables4Oracle (DBConnectionType.AccessOleDB);
 
-			// copy access data into table in oracle
-			DoInsertDataIntoTablesOracle (DBConnectionType.AccessOleDB);
-
-			CloseAll ();
+				// copy access data into table in oracle
+				DoInsertDataIntoTablesOracle (DBConnectionType.AccessOleDB);
+			}
+			finally
+			{
+				CloseAll ();
+			}
 
 			OnFinisheNotify (this, "Copy Access 2 Oracle Finished");
 		}
@@ -150,19 +155,24 @@ namespace CyraVan.DBCopy
 		// copy data from ms sql into oracle
 		public void CopyMSSqlDB2OracleDB ()
 		{
-			// init
-			InitSql2Oracle ();
+			try
+			{
+				// init
+				InitSql2Oracle ();
 
-			// parse ms sql and get table list
-			mTableList = ParseMSSqlDB (OleDbMSSqlConnection, Table);
+				// parse ms sql and get table list
+				mTableList = ParseMSSqlDB (OleDbMSSqlConnection, Table);
 
-			// create tables in oracle
-			DoCreateTables4Oracle (DBConnectionType.MSSqlDB);
+				// create tables in oracle
+				DoCreateTables4Oracle (DBConnectionType.MSSqlDB);
 
-			// copy ms sql data into table in oracle
-			DoInsertDataIntoTablesOracle (DBConnectionType.MSSqlDB);
-			
-			CloseAll ();
+				// copy ms sql data into table in oracle
+				DoInsertDataIntoTablesOracle (DBConnectionType.MSSqlDB);
+			}
+			finally
+			{
+				CloseAll ();
+			}
 
 			OnFinisheNotify (this, "Copy MS SQL 2 Oracle Finished");
 		}
@@ -205,19 +215,24 @@ namespace CyraVan.DBCopy
 		// copy data from oracle into oracle
 		public void CopyOracleDB2OracleDB ()
 		{
-			// init
-			InitOracle2Oracle ();
+			try
+			{
+				// init
+				InitOracle2Oracle ();
 
-			// parse oracle and get table list
-			mTableList = ParseOracleDB (OleDbOracleConnection2, Table);
+				// parse oracle and get table list
+				mTableList = ParseOracleDB (OleDbOracleConnection2, Table);
 
-			// create tables in oracle
-			DoCreateTables4Oracle (DBConnectionType.OracleOleDB2);
+				// create tables in oracle
+				DoCreateTables4Oracle (DBConnectionType.OracleOleDB2);
 
-			// copy oracle data into table in oracle
-			DoInsertDataIntoTablesOracle (DBConnectionType.OracleClient2);
-
-			CloseAll ();
+				// copy oracle data into table in oracle
+				DoInsertDataIntoTablesOracle (DBConnectionType.OracleClient2);
+			}
+			finally
+			{
+				CloseAll ();
+			}
 
 			OnFinisheNotify (this, "Copy Oracle 2 Oracle Finished");
 		}
@@ -251,16 +266,16 @@ namespace CyraVan.DBCopy
 			int F = TotalTable;
 			int N = al.Count;
 			// T is the number of statements per table (N / F), so only about one statement per
-			// table advances the counter; a zero TotalTable makes this divide by zero, and T is
-			// zero when there are fewer statements than tables.
-			int T = N / F;
+			// table advances the counter; a zero TotalTable makes this divide by zero. T_PROJECT
+			// is left out for any prefix but T000000, so N can be below F and T is at least 1.
+			int T = Math.Max(N / F, 1);
 			int i = 0;
 			int j = 0;
-			pArgs.TableName = "CREATING TABLE:";
+			pArgs.Title = "CREATING TABLE:";
 			while (ie.MoveNext ()) {
 				// Reports only on every T-th statement, and only every Utils.factor-th of those,
 				// so each table raises at most one progress event.
-				if (j % T == 0 && j / T <= F) {
+				if (j % T == 0 && j / T < F) {
 					if (i % Utils.factor == 0) {
 						pArgs.TableName = (string)ie.Current;
 						pArgs.Count = i + F;
@@ -425,19 +440,19 @@ namespace CyraVan.DBCopy
 				sql += string.Format(" VARCHAR2({0})", c.Length);
 				break;
 			case (int)Access.Data_Type.dbMemo:
-				sql += " MEMO";
+				sql += " CLOB";
 				break;
 			case (int)Access.Data_Type.dbDate:
 				sql += " DATE";
 				break;
 			case (int)Access.Data_Type.dbCurrency:
-				sql += " CURRENCY";
+				sql += " NUMBER";
 				break;
 			case (int)Access.Data_Type.dbLongBinary:
 				sql += " BLOB";
 				break;
 			case (int)Access.Data_Type.dbBoolean:
-				sql += " YESNO";
+				sql += " NUMBER(1)";
 				break;
 			}
 			if (c.Unique) {
@@ -527,7 +542,7 @@ namespace CyraVan.DBCopy
 				break;
 			case (int)MSSql.Data_Type.Float:
 			case (int)MSSql.Data_Type.Real:
-				sql += " CHAR";
+				sql += " NUMBER";
 				break;
 			case (int)MSSql.Data_Type.Image:
 			case (int)MSSql.Data_Type.NText:
