@@ -1338,7 +1338,7 @@ namespace CyraVan.DBCopy
 					PrimaryKey aPK = new PrimaryKey();
 
 					//If it is a PK
-					if(Icol["UNIQUE"].ToString() == "True")
+					if(Icol["PRIMARY_KEY"].ToString() == "True")
 					{
 						aPK.Name = Icol["INDEX_NAME"].ToString();
 						aPK.Key = Icol["COLUMN_NAME"].ToString();
@@ -1429,7 +1429,7 @@ namespace CyraVan.DBCopy
 					PrimaryKey aPK = new PrimaryKey();
 
 					//If it is a PK
-					if(Icol["UNIQUE"].ToString() == "True")
+					if(Icol["PRIMARY_KEY"].ToString() == "True")
 					{
 						aPK.Name = Icol["INDEX_NAME"].ToString();
 						aPK.Key = Icol["COLUMN_NAME"].ToString();
@@ -1895,7 +1895,7 @@ namespace CyraVan.DBCopy
 		private ArrayList ConvertOracleDataReader2DataTableList(OracleDataReader reader)
 		{
 			double YukonDoubleMin = (double)decimal.MinValue;
-			double YukonDoubleMax = (double)decimal.MinValue;
+			double YukonDoubleMax = (double)decimal.MaxValue;
 			DataTable dt = null;
 			DataRow row;
 			ArrayList dtAL = new ArrayList();
@@ -2051,7 +2051,7 @@ namespace CyraVan.DBCopy
 		/// </summary>
 		protected void CleanInitAccessDB()
 		{
-			if (mTargetProjectCopy != null && mTargetProjectCopy.Type.ToUpper() == "ACCESS")
+			if (mTargetProjectCopy != null && mTargetProjectCopy.Type.Trim().ToUpper() == "ACCESS")
 			{
 				string mdbName = mTargetProjectCopy.Path+"\\"+mTargetProjectCopy.Project+"70.mdb";
 				try 
@@ -2064,7 +2064,7 @@ namespace CyraVan.DBCopy
 		{
 			if(mTargetProjectCopy != null)
 			{
-				if(mTargetProjectCopy.Type.ToUpper() == "SQLSERVER" || mTargetProjectCopy.Type.ToUpper() == "LOCALORA")
+				if(mTargetProjectCopy.Type.Trim().ToUpper() == "SQLSERVER" || mTargetProjectCopy.Type.Trim().ToUpper() == "LOCALORA")
 				{					
 					// T_PROJECT is skipped here because other projects may share it. It is handled
 					// separately below.

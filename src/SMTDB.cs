@@ -81,6 +81,8 @@ namespace CyraVan.DBCopy
 		/// </summary>
 		public void Copy()
 		{
+			// Connections an earlier Init() opened are closed before the Init step replaces them.
+			CloseAll();
 			switch(mTargetProjectCopy.Type.Trim().ToUpper())
 			{
 				case "ACCESS":
@@ -123,7 +125,8 @@ namespace CyraVan.DBCopy
 					break;
 				default: break;
 			}
-
+			// A false Init skips the copy; the connections it opened are closed here.
+			CloseAll();
 		}
 
         /// <summary>
@@ -134,6 +137,8 @@ namespace CyraVan.DBCopy
         public string Copy(BackgroundWorker worker, DoWorkEventArgs e)
         {
             string result = "";
+            // Connections an earlier Init() opened are closed before the Init step replaces them.
+            CloseAll();
 
             switch (mTargetProjectCopy.Type.Trim().ToUpper())
             {
@@ -194,7 +199,11 @@ namespace CyraVan.DBCopy
             // source and target type pair that matches no case leaves the result as the empty
             // string.
             if (result.ToUpper().IndexOf("FAIL") != -1)
+            {
+                // A failed Init may leave the connections it opened before the failing one.
+                CloseAll();
                 throw new Exception(result);
+            }
 
 
             return result;
@@ -1422,11 +1431,11 @@ namespace CyraVan.DBCopy
                 case 9: sql += " NUMBER"; break;
                 case 1: sql += string.Format(" CHAR({0})", c.Length); break;
                 case 2: sql += string.Format(" VARCHAR2({0})", c.Length); break;
-                case 3: sql += " MEMO"; break;
+                case 3: sql += " CLOB"; break;
                 case 4: sql += " DATE"; break;
-                case 7: sql += " CURRENCY"; break;
+                case 7: sql += " NUMBER"; break;
                 case 5: sql += " BLOB"; break;
-                case 6: sql += " YESNO"; break;
+                case 6: sql += " NUMBER(1)"; break;
             }
             if (c.Unique)
                 sql += " UNIQUE";
@@ -1485,7 +1494,7 @@ namespace CyraVan.DBCopy
                 case 23:
                 case 24: sql += " DATE"; break;
                 case 4:
-                case 5: sql += " CHAR"; break;
+                case 5: sql += " NUMBER"; break;
                 case 11:
                 case 12:
                 case 13:
@@ -2193,9 +2202,9 @@ namespace CyraVan.DBCopy
 
             if (dt != null && dt.Rows.Count > 0)
             {
-                // SQL LIKE pattern: prefix followed by any text. The prefix is passed without "_",
-                // so "P1" also matches tables starting with "P10".
-                string ss = "TABLE_NAME like '" + prepend + "%'";
+                // LIKE pattern: prefix and "_" followed by any text, so "P1" does not match tables
+                // starting with "P10".
+                string ss = "TABLE_NAME like '" + prepend + "_%'";
                 System.Data.DataRow[] dc = dt.Select(ss);
                 if (dc != null && dc.Length > 0)
                 {

@@ -43,7 +43,7 @@ namespace CyraVan.DBCopy.Tests
 			Assert.Equal("CURRENCY", Type(SMTDB.WriteColumnAccess2SQL(Col(Column.ColumnTypesEnum.Money))));
 			Assert.Equal("DATE", Type(SMTDB.WriteColumnAccess2Oracle(Col((int)Access.Data_Type.dbDate))));
 			Assert.Equal("BLOB", Type(SMTDB.WriteColumnAccess2Oracle(Col((int)Access.Data_Type.dbLongBinary))));
-			Assert.Equal("YESNO", Type(SMTDB.WriteColumnAccess2Oracle(Col(Column.ColumnTypesEnum.Binary))));
+			Assert.Equal("NUMBER(1)", Type(SMTDB.WriteColumnAccess2Oracle(Col(Column.ColumnTypesEnum.Binary))));
 		}
 
 		[Fact]

@@ -118,14 +118,19 @@ namespace CyraVan.DBCopy.Tests
 		{
 			string server = Fixture.NewName("srv"), tns = Fixture.NewName("ora");
 			Fixture.CreateSqlDatabase(server, "Projects", Fixture.MsSqlProject);
+			Fixture.Run(Fixture.Sql(server, "Projects"), "CREATE TABLE T000001_T_COST (ID INT, AMOUNT MONEY)");
 			string folder = Fixture.CreateAccessProject("Alpha", Fixture.AccessProject);
 
 			Assert.Equal("T000000,Copy MS SQL to Oracle Finished", new SMTDB(Fixture.SqlProject(server, "Projects", "T000001", "guid-alpha"), Fixture.OracleProjectCopy(tns, ""))
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal("North", OraScalar(tns, "SELECT NAME FROM T000000_T_WELL WHERE ID = 1"));
+			Assert.Contains("AMOUNT NUMBER", (string)OraScalar(tns, "SELECT sql FROM sqlite_master WHERE upper(name) = 'T000000_T_COST'"));
 			Assert.Equal("T000001,Copy Access to Oracle Finished", new SMTDB(Fixture.AccessProjectCopy(folder, "Alpha"), Fixture.OracleProjectCopy(tns, ""))
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal(20m, OraScalar(tns, "SELECT COST FROM T000001_T_WELL WHERE ID = 2"));
+			string ddl = (string)OraScalar(tns, "SELECT sql FROM sqlite_master WHERE upper(name) = 'T000001_T_WELL'");
+			Assert.Contains("COST NUMBER", ddl);
+			Assert.Contains("ACTIVE NUMBER(1)", ddl);
 			Assert.Equal("T000002,Copy Oracle to Oracle Finished", new SMTDB(Fixture.OracleProjectCopy(tns, "T000000"), Fixture.OracleProjectCopy(tns, ""))
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal(2500.25m, OraScalar(tns, "SELECT DEPTH FROM T000002_T_WELL WHERE ID = 2"));
@@ -136,7 +141,8 @@ namespace CyraVan.DBCopy.Tests
 		{
 			string tns = Fixture.NewName("ora"), server = Fixture.NewName("srv");
 			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), Fixture.OracleProject);
-			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), "CREATE TABLE T000001_T_ZONE (ID NUMBER(10), ZNAME VARCHAR2(20) NOT NULL)");
+			Fixture.Run(Fixture.Oracle(tns, "SCOTT"), "CREATE TABLE T000001_T_ZONE (ID NUMBER(10), ZNAME VARCHAR2(20) NOT NULL)",
+				"CREATE UNIQUE INDEX T000001_UX_WELL ON T000001_T_WELL (CODE)");
 			Fixture.Run(Fixture.Sql(server, "master"), "CREATE DATABASE [Projects]");
 			string folder = Path.Combine(Fixture.Root, Fixture.NewName("mdb"));
 			Directory.CreateDirectory(folder);
@@ -145,6 +151,11 @@ namespace CyraVan.DBCopy.Tests
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal(1500.5, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT DEPTH FROM T000000_T_WELL WHERE ID = 1"));
 			Assert.Contains("[ZNAME] VARCHAR(20) NOT NULL", (string)Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT sql FROM sqlite_master WHERE name = 'T000000_T_ZONE'"));
+			Assert.Equal(1L, Fixture.Scalar(Fixture.Sql(server, "Projects"), "SELECT \"unique\" FROM pragma_index_list('T000000_T_WELL') WHERE name = 'T000000_UX_WELL'"));
+			string silent = Fixture.NewName("srv");
+			Fixture.Run(Fixture.Sql(silent, "master"), "CREATE DATABASE [Projects]");
+			new SMTDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.SqlProject(silent, "Projects", "", "guid-alpha")).Copy();
+			Assert.Equal(1L, Fixture.Scalar(Fixture.Sql(silent, "Projects"), "SELECT \"unique\" FROM pragma_index_list('T000000_T_WELL') WHERE name = 'T000000_UX_WELL'"));
 			Assert.Equal("T000001,Copy Oracle to Access Finished", new SMTDB(Fixture.OracleProjectCopy(tns, "T000001"), Fixture.AccessProjectCopy(folder, "Beta"))
 				.Copy(Fixture.Worker(), new DoWorkEventArgs(null)));
 			Assert.Equal("South", Fixture.Scalar(Fixture.Jet(folder + "\\Beta70.mdb"), "SELECT NAME FROM T_WELL WHERE ID = 2"));

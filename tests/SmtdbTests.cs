@@ -34,8 +34,9 @@ namespace CyraVan.DBCopy.Tests
 
 			Assert.Equal("T000000,Copy SQL to SQL Finished", finished);
 			Assert.Equal(2L, Convert.ToInt64(Fixture.Scalar(Fixture.Sql(target, "Projects"), "SELECT COUNT(*) FROM T000000_T_WELL")));
+			Fixture.Run(Fixture.Sql(target, "Projects"), "CREATE TABLE T0000001_T_WELL (ID INT)");
 			Assert.Equal("Alpha was deleted.", SMTDB.CleanUpTKSProject(Fixture.SqlProject(target, "Projects", "T000000", "guid-alpha")));
-			Assert.Equal(0L, Convert.ToInt64(Fixture.Scalar(Fixture.Sql(target, "Projects"), "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table'")));
+			Assert.Equal("T0000001_T_WELL", Fixture.Scalar(Fixture.Sql(target, "Projects"), "SELECT group_concat(name) FROM sqlite_master WHERE type = 'table'"));
 		}
 	
 		[Fact]
