@@ -643,9 +643,9 @@ namespace CyraVan.DBCopy
             {
                 return string.Empty;
             }
-            // The text before the first "SELECT", in any case, is kept unchanged as the view header. Only the
-            // select part is rewritten: "AS " outside quotes becomes a space, and square brackets
-            // are removed, giving a more generic statement.
+            // The text before the first "SELECT", in any case, is kept unchanged as the view
+            // header. Only the select part is rewritten: "AS " outside quotes becomes a space, and
+            // square brackets are removed, giving a more generic statement.
             int selectPosInView = viewSchema.IndexOf("SELECT", StringComparison.OrdinalIgnoreCase);
             string viewDefinition = viewSchema.Substring(0, selectPosInView - 1);
             string viewSelectStatement = viewSchema.Substring(selectPosInView, viewSchema.Length - selectPosInView);
