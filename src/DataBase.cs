@@ -748,31 +748,7 @@ namespace CyraVan.DBCopy
 
 				case DBConnectionType.OracleClient:
 				case DBConnectionType.OracleClient2:
-
-					OracleConnection myConn2 = (dbType == DBConnectionType.OracleClient) ? OracleClientDBConnection : OracleClientDBConnection2;
-
-					try
-					{
-						if(myConn2.State == ConnectionState.Closed)
-						{
-							myConn2.Open();
-						}
-
-						OracleDataAdapter myAdapter = new OracleDataAdapter(sqlString, myConn2);
-						myAdapter.Fill(dt);
-					}
-					catch(OracleException e2)
-					{
-						eArgs.MethodName = "IsTableExisted";
-						eArgs.Msg = e2.Message;
-						OnErrorMsgNotify(this, eArgs);
-						throw e2;
-					}
-					finally
-					{
-						myConn2.Close();
-					}
-					break;
+					return GetDataTableFromSQL(dbType, sqlString).Rows.Count > 0;
 
 				case DBConnectionType.AccessOleDB:
 				case DBConnectionType.MSSqlOleDB:
@@ -884,28 +860,7 @@ namespace CyraVan.DBCopy
 				case DBType.ACCESS:
 
 					OleDbConnection myConn2 = (myDBOrigin == DBOrigin.Source) ? mSourceDBConnectionObj.OleDbConnection : mTargetDBConnectionObj.OleDbConnection;
-
-					try
-					{
-						if(myConn2.State == ConnectionState.Closed)
-						{
-							myConn2.Open();
-						}
-
-						dt.Tables.Add(myConn2.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] {null, null, table, "TABLE"}));
-					}
-					catch(OleDbException e2)
-					{
-						eArgs.MethodName = "IsTableExisted";
-						eArgs.Msg = e2.Message;
-						OnErrorMsgNotify(this, eArgs);
-						throw e2;
-					}
-					finally
-					{
-						myConn2.Close();
-					}
-					break;
+					return GetTableNames(myConn2).Select("TABLE_NAME = '" + EscapeSql(table) + "'").Length > 0;
 			}
 
 			return (dt.Tables[0].Rows.Count > 0);
