@@ -35,7 +35,7 @@ namespace CyraVan.DBCopy
 
 		protected override OleDbConnection GetOleConnection ()
 		{
-			return (OleDbConnection)(object)DBConnection;
+			return (OleDbConnection)DBConnection;
 		}
 
 		public override bool Exists ()
@@ -237,7 +237,7 @@ namespace CyraVan.DBCopy
 		protected override IDbCommand CreateInsertCommand (string tableName)
 		{
 			string query = "SELECT * FROM " + tableName;
-			OleDbCommand cmd = new OleDbCommand (query, (OleDbConnection)(object)DBConnection);
+			OleDbCommand cmd = new OleDbCommand (query, (OleDbConnection)DBConnection);
 			cmd.CommandType = CommandType.Text;
 			OleDbDataAdapter adp = new OleDbDataAdapter (cmd);
 			OleDbCommandBuilder builder = new OleDbCommandBuilder (adp);
@@ -250,7 +250,7 @@ namespace CyraVan.DBCopy
 		protected override IDbCommand CreateUpdateCommand (DataTable dataTable)
 		{
 			string query = TksOkdDBHelper.GetUpdateCommandString (dataTable, "@p");
-			OleDbCommand command = new OleDbCommand (query, (OleDbConnection)(object)DBConnection);
+			OleDbCommand command = new OleDbCommand (query, (OleDbConnection)DBConnection);
 			command.CommandType = CommandType.Text;
 			foreach (DataColumn dc in dataTable.Columns) {
 				// Parameters are added in DataTable column order; OLE DB binds them by position,

@@ -363,11 +363,11 @@ namespace CyraVan.DBCopy
         public override object GetSafeDouble(IDataReader rd, int j)
         {
             string str = null;
-            OracleNumber num2 = ((OracleDataReader)rd).GetOracleNumber(j);
-            if (num2.IsNull)
+            OracleNumber number = ((OracleDataReader)rd).GetOracleNumber(j);
+            if (number.IsNull)
                 return rd.GetValue(j);
 
-            str = num2.ToString();
+            str = number.ToString();
             if (str == string.Empty)
                 return rd.GetValue(j);
 
@@ -430,7 +430,7 @@ namespace CyraVan.DBCopy
                             Item.OracleType = OracleType.Raw;
                         }
                         else
-                            Item.Value = (object)content;
+                            Item.Value = content;
                     }
                     else
                     {
