@@ -122,7 +122,7 @@ namespace CyraVan.DBCopy
 		/// On failure the error is reported and conn is set to null. The Get*Connection methods
 		/// then return null instead of throwing, so callers must check for null.
 		/// </summary>
-		private void OpenDBConnection(ref DbConnection conn, string errMsg)
+		private void OpenDBConnection(ref DbConnection conn, string methodName)
 		{
 			try
 			{				
@@ -130,7 +130,7 @@ namespace CyraVan.DBCopy
 			}
 			catch(DbException ex)
 			{
-				eArgs.MethodName = errMsg;
+				eArgs.MethodName = methodName;
 				eArgs.Msg = ex.Message;
 				OnErrorMsgNotify(this,eArgs);
 				conn = null;
@@ -457,14 +457,14 @@ namespace CyraVan.DBCopy
 				{
 					string prepend = ProjectTable.Rows[ProjectTable.Rows.Count-1]["Prepend"].ToString();
 					// Only a 7-character prepend of a T followed by six digits is advanced. For
-					// example, T000041 gives the digits 000041, so num = 42 and the new prepend is
+					// example, T000041 gives the digits 000041, so number = 42 and the new prepend is
 					// "T" plus GetPrependString(42), with "_" appended for Prepend_. Any other
 					// length leaves the object's default prepend.
 					if(prepend != null && prepend.Length == 7) 
 					{
-						string str2 = prepend.Substring(1,6);
-						int num = Convert.ToInt32(str2) + 1;
-						tproject.Prepend = "T" + Utils.GetPrependString(num);
+						string digits = prepend.Substring(1,6);
+						int number = Convert.ToInt32(digits) + 1;
+						tproject.Prepend = "T" + Utils.GetPrependString(number);
 						tproject.Prepend_ = tproject.Prepend + "_";
 					}
 					tproject.ID = Convert.ToInt32(ProjectTable.Rows[ProjectTable.Rows.Count-1]["ID"])+1;

@@ -578,11 +578,11 @@ namespace CyraVan.DBCopy
 					// incremented.
 					if(myPrepend != null && myPrepend.Length == 7)
 					{
-						string t = myPrepend.Substring(1,6);
+						string digits = myPrepend.Substring(1,6);
 						// Convert.ToInt32 throws if the six characters after the "T" are not
 						// digits.
-						int a = System.Convert.ToInt32(t) + 1;
-						tProject.Prepend = "T" + Utils.GetPrependString(a);
+						int number = System.Convert.ToInt32(digits) + 1;
+						tProject.Prepend = "T" + Utils.GetPrependString(number);
 						tProject.Prepend_ = tProject.Prepend + "_";
 					}
 					tProject.ID = System.Convert.ToInt32(dt.Rows[dt.Rows.Count -1]["ID"]) + 1;
@@ -646,9 +646,9 @@ namespace CyraVan.DBCopy
 					string myPrepend = dt.Rows[dt.Rows.Count -1]["Prepend"].ToString();
 					if(myPrepend != null && myPrepend.Length == 7)
 					{
-						string t = myPrepend.Substring(1,6);
-						int a = System.Convert.ToInt32(t) + 1;
-						tProject.Prepend = "T" + Utils.GetPrependString(a);
+						string digits = myPrepend.Substring(1,6);
+						int number = System.Convert.ToInt32(digits) + 1;
+						tProject.Prepend = "T" + Utils.GetPrependString(number);
 						tProject.Prepend_ = tProject.Prepend + "_";
 					}
 					tProject.ID = System.Convert.ToInt32(dt.Rows[dt.Rows.Count -1]["ID"]) + 1;
