@@ -79,10 +79,10 @@ namespace CyraVan.DBCopy
 			// The connection is closed before the delete so the file is not held open.
 			Close ();
 			// clean up the access file
-			string mPWD = Path + @"\" + Project + "70.mdb";
-			if (File.Exists (mPWD)) {
+			string projfile = Path + @"\" + Project + "70.mdb";
+			if (File.Exists (projfile)) {
 				try {
-					File.Delete (mPWD);
+					File.Delete (projfile);
 				} catch (Exception) {
 				}
 			}
