@@ -753,7 +753,7 @@ namespace CyraVan.DBCopy
             // The codes are the Column.ColumnType values produced when the source schema is
             // parsed. Each source type has its own numbering, so the three column writers cannot
             // be swapped.
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
                 case 0:
 				case 8: sql += " INTEGER";break;
@@ -783,7 +783,7 @@ namespace CyraVan.DBCopy
         {
             string sql = "";
             sql = sql + "[" + c.Name + "]";
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
                 case 6: sql += " INTEGER"; break;
                 case 0: sql += " FLOAT"; break;
@@ -814,7 +814,7 @@ namespace CyraVan.DBCopy
         {
             string sql = "";
             sql = sql + "[" + c.Name + "]";
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
 				case	  1: sql += " INTEGER";break;
 				case	  3: sql += " FLOAT";break;
@@ -1424,7 +1424,7 @@ namespace CyraVan.DBCopy
         {
             string sql = "";
             sql = sql + c.Name;
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
                 case 0:
                 case 8: sql += " NUMBER(10)"; break;
@@ -1454,7 +1454,7 @@ namespace CyraVan.DBCopy
         {
             string sql = "";
             sql = sql + c.Name;
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
                 case 6: sql += " NUMBER(10)"; break;
                 case 0: sql += " NUMBER"; break;
@@ -1483,7 +1483,7 @@ namespace CyraVan.DBCopy
         {
             string sql = "";
             sql = sql + c.Name;
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
                 case 1: sql += " NUMBER(10)"; break;
                 case 3: sql += " NUMBER"; break;
@@ -2026,7 +2026,7 @@ namespace CyraVan.DBCopy
         {
             string sql = "";
             sql = sql + "[" + c.Name + "]";
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
                 case 1: sql += " INTEGER"; break;
                 case 3: sql += " DOUBLE"; break;
@@ -2066,7 +2066,7 @@ namespace CyraVan.DBCopy
         {
             string sql = "";
             sql = sql + "[" + c.Name + "]";
-            switch ((int)c.ColumnType)
+            switch (c.ColumnType)
             {
                 case 6: sql += " INTEGER"; break;
                 case 0: sql += " FLOAT"; break;
